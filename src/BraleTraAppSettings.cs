@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Reflection;
 using RaltaLia;
 using RaltaLia.LVDacEms.LVEmsCommon;
-using RaltaLia.Acq;
 
 namespace RaltaLia.Instruments.BraleTra
 {

@@ -303,31 +303,31 @@ namespace RaltaLia.Instruments.BraleTra
 
 			// Read here so nbHarmonics is valid before any handler runs; InitializeHarmonics reads
 			// it again below.
-			nbHarmonics = (Int32)m.Settings[(int)BraleTraSettings.Setting.NBR_HARMONICS].Value;
-			// YAxisMax and Scale are also handled by InitEventPropertyGrid, which detaches them
+			nbHarmonics = (Int32)m.Settings[(int)BraleTraSettings.Setting.Harmonics].Value;
+			// ScaleSetting and ScaleType are also handled by InitEventPropertyGrid, which detaches them
 			// before attaching to avoid duplicates.
-			m.Settings[(int)BraleTraSettings.Setting.Cursor].SettingChanged += OnSettingsChanged;
-			m.Settings[(int)BraleTraSettings.Setting.FundamentalFreqType].SettingChanged += OnSettingsChanged;
-			m.Settings[(int)BraleTraSettings.Setting.FundamentalFrequency].SettingChanged += OnSettingsChanged;
-			m.Settings[(int)BraleTraSettings.Setting.NBR_HARMONICS].SettingChanged += OnSettingsChanged;
+			m.Settings[(int)BraleTraSettings.Setting.Cursors].SettingChanged += OnSettingsChanged;
+			m.Settings[(int)BraleTraSettings.Setting.FundFreqType].SettingChanged += OnSettingsChanged;
+			m.Settings[(int)BraleTraSettings.Setting.FundFreqValue].SettingChanged += OnSettingsChanged;
+			m.Settings[(int)BraleTraSettings.Setting.Harmonics].SettingChanged += OnSettingsChanged;
 			m.Settings[(int)BraleTraSettings.Setting.Input].SettingChanged += OnSettingsChanged;
-			m.Settings[(int)BraleTraSettings.Setting.YAxisMax].SettingChanged += OnSettingsChanged;
-			m.Settings[(int)BraleTraSettings.Setting.Scale].SettingChanged += OnSettingsChanged;
+			m.Settings[(int)BraleTraSettings.Setting.ScaleSetting].SettingChanged += OnSettingsChanged;
+			m.Settings[(int)BraleTraSettings.Setting.ScaleType].SettingChanged += OnSettingsChanged;
 			// Background is indexed by the enum itself, not by an int cast; the other colour
 			// settings use the int cast.
 			m.ColorSettings[BraleTraColorSettings.Setting.Background].SettingChanged += OnColorSettingChanged;
-			m.ColorSettings[(int)BraleTraColorSettings.Setting.Data].SettingChanged += OnColorSettingChanged;
+			m.ColorSettings[(int)BraleTraColorSettings.Setting.Components].SettingChanged += OnColorSettingChanged;
 			m.ColorSettings[(int)BraleTraColorSettings.Setting.Cursor1].SettingChanged += OnColorSettingChanged;
 			m.ColorSettings[(int)BraleTraColorSettings.Setting.Cursor2].SettingChanged += OnColorSettingChanged;
 			m.ColorSettings[(int)BraleTraColorSettings.Setting.Grid].SettingChanged += OnColorSettingChanged;
-			m.ColorSettings[(int)BraleTraColorSettings.Setting.Border].SettingChanged += OnColorSettingChanged;
+			m.ColorSettings[(int)BraleTraColorSettings.Setting.Graduations].SettingChanged += OnColorSettingChanged;
 
 			//--Create and customize histogram
 			this.histogram.HorizontalAxis = xAxis;
 			this.histogram.VerticalAxis = yAxis;
 			// The x axis is configured after InitializeHarmonics, but Min and Spacing set below do
 			// not depend on nbHarmonics.
-			this.histogram.ItemColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Data].Value;
+			this.histogram.ItemColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Components].Value;
 
 			// Must come after the histogram gets its axes and before the vertical cursors are
 			// placed, since it sets xAxis.Max and rebuilds the bars.
@@ -356,7 +356,7 @@ namespace RaltaLia.Instruments.BraleTra
 
 			//axe des Y
 			this.yAxis.Min = 0;
-			// Provisional range. OnSettingsChanged replaces Max and Spacing once YAxisMax or Scale
+			// Provisional range. OnSettingsChanged replaces Max and Spacing once ScaleSetting or ScaleType
 			// changes.
 			this.yAxis.Max = 1;
 			this.yAxis.Spacing = 0.1F;
@@ -375,8 +375,8 @@ namespace RaltaLia.Instruments.BraleTra
 			// drawn.
 			this.graphicGrid.VerticalDivisionNb = 0;
 			this.graphicGrid.BackgroundColor = (Color)m.ColorSettings[BraleTraColorSettings.Setting.Background].Value;
-			this.graphicGrid.BorderColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Border].Value;
-			this.graphicGrid.ItemColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Border].Value;
+			this.graphicGrid.BorderColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Graduations].Value;
+			this.graphicGrid.ItemColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Graduations].Value;
 
 			//the two horizontal cursors
 			this.cursorHorizontal1.Axis = yAxis;
@@ -441,10 +441,10 @@ namespace RaltaLia.Instruments.BraleTra
 			// Detaches before attaching, so repeated calls leave exactly one handler per event.
 			// Removing a handler that is not attached has no effect.
 			BraleTraModule m = BraleTra.GetApp ().Module;
-			m.Settings[(int)BraleTraSettings.Setting.YAxisMax].SettingChanged -= OnSettingsChanged;
-			m.Settings[(int)BraleTraSettings.Setting.Scale].SettingChanged -= OnSettingsChanged;
-			m.Settings[(int)BraleTraSettings.Setting.YAxisMax].SettingChanged += OnSettingsChanged;
-			m.Settings[(int)BraleTraSettings.Setting.Scale].SettingChanged += OnSettingsChanged;
+			m.Settings[(int)BraleTraSettings.Setting.ScaleSetting].SettingChanged -= OnSettingsChanged;
+			m.Settings[(int)BraleTraSettings.Setting.ScaleType].SettingChanged -= OnSettingsChanged;
+			m.Settings[(int)BraleTraSettings.Setting.ScaleSetting].SettingChanged += OnSettingsChanged;
+			m.Settings[(int)BraleTraSettings.Setting.ScaleType].SettingChanged += OnSettingsChanged;
 		}
 
 		/// <summary>
@@ -481,9 +481,9 @@ namespace RaltaLia.Instruments.BraleTra
 			this.xAxis.TextColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Grid].Value;
 			this.yAxis.ItemColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Grid].Value;
 			this.yAxis.TextColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Grid].Value;
-			this.graphicGrid.ItemColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Border].Value;
-			this.graphicGrid.BorderColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Border].Value;
-			this.histogram.ItemColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Data].Value;
+			this.graphicGrid.ItemColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Graduations].Value;
+			this.graphicGrid.BorderColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Graduations].Value;
+			this.histogram.ItemColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Components].Value;
 			this.cursorHorizontal1.ItemColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Cursor1].Value;
 			this.cursorHorizontal2.ItemColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Cursor2].Value;
 			this.cursorVertical1.ItemColor = (Color)m.ColorSettings[(int)BraleTraColorSettings.Setting.Cursor1].Value;
@@ -721,12 +721,12 @@ namespace RaltaLia.Instruments.BraleTra
 			// The bars are redrawn before the fundamental is refreshed, so RefreshLabel below
 			// already sees the new frequency.
 			this.Refresh ();
-			if ((BraleTraSettings.FundFreqType)m.Settings[(int)BraleTraSettings.Setting.FundamentalFreqType].Value ==
+			if ((BraleTraSettings.FundFreqType)m.Settings[(int)BraleTraSettings.Setting.FundFreqType].Value ==
 				BraleTraSettings.FundFreqType.Automatic)
 			{
 				// Writing the setting raises its SettingChanged event, which this panel handles in
 				// OnSettingsChanged. That handler refreshes the labels and the settings grid.
-				m.Settings[(int)BraleTraSettings.Setting.FundamentalFrequency].Value = daiController.GetFundamentalFreq ();
+				m.Settings[(int)BraleTraSettings.Setting.FundFreqValue].Value = daiController.GetFundamentalFreq ();
 			}
 			RefreshLabel ();
 		}
@@ -755,7 +755,7 @@ namespace RaltaLia.Instruments.BraleTra
 					case BraleTraSettings.Input.E2:
 					case BraleTraSettings.Input.E3:
 					case BraleTraSettings.Input.E4:
-						BraleTraSettings.ScaleTypeE scaleE = (BraleTraSettings.ScaleTypeE)s[(int)BraleTraSettings.Setting.Scale].Value;
+						BraleTraSettings.ScaleTypeE scaleE = (BraleTraSettings.ScaleTypeE)s[(int)BraleTraSettings.Setting.ScaleType].Value;
 						if ((int)scaleE == 0)
 						{
 							lvl = data[i + 43];
@@ -773,7 +773,7 @@ namespace RaltaLia.Instruments.BraleTra
 					case BraleTraSettings.Input.I2:
 					case BraleTraSettings.Input.I3:
 					case BraleTraSettings.Input.I4:
-						BraleTraSettings.ScaleTypeI scaleI = (BraleTraSettings.ScaleTypeI)s[(int)BraleTraSettings.Setting.Scale].Value;
+						BraleTraSettings.ScaleTypeI scaleI = (BraleTraSettings.ScaleTypeI)s[(int)BraleTraSettings.Setting.ScaleType].Value;
 						if ((int)scaleI == 0)
 						{
 							lvl = data[i + 43];
@@ -799,7 +799,7 @@ namespace RaltaLia.Instruments.BraleTra
 						// aiTypes.
 						if (aiTypes[(int)input - 9] == 0)
 						{
-							BraleTraSettings.ScaleTypeE aiscaleE = (BraleTraSettings.ScaleTypeE)s[(int)BraleTraSettings.Setting.Scale].Value;
+							BraleTraSettings.ScaleTypeE aiscaleE = (BraleTraSettings.ScaleTypeE)s[(int)BraleTraSettings.Setting.ScaleType].Value;
 							if ((int)aiscaleE == 0)
 							{
 								lvl = data[i + 43];
@@ -815,7 +815,7 @@ namespace RaltaLia.Instruments.BraleTra
 						}
 						else if (aiTypes[(int)input - 9] == 1)
 						{
-							BraleTraSettings.ScaleTypeI aiscaleI = (BraleTraSettings.ScaleTypeI)s[(int)BraleTraSettings.Setting.Scale].Value;
+							BraleTraSettings.ScaleTypeI aiscaleI = (BraleTraSettings.ScaleTypeI)s[(int)BraleTraSettings.Setting.ScaleType].Value;
 							if ((int)aiscaleI == 0)
 							{
 								lvl = data[i + 43];
@@ -831,7 +831,7 @@ namespace RaltaLia.Instruments.BraleTra
 						}
 						break;
 				}
-				// Clamping keeps every bar inside the y range set from YAxisMax.
+				// Clamping keeps every bar inside the y range set from ScaleSetting.
 				if (lvl > yAxis.Max)
 				{
 					lvl = yAxis.Max;
@@ -844,10 +844,10 @@ namespace RaltaLia.Instruments.BraleTra
 				histogram.GetBar (i).Value = lvl;
 			}
 			Refresh ();
-			if ((BraleTraSettings.FundFreqType)m.Settings[(int)BraleTraSettings.Setting.FundamentalFreqType].Value ==
+			if ((BraleTraSettings.FundFreqType)m.Settings[(int)BraleTraSettings.Setting.FundFreqType].Value ==
 				BraleTraSettings.FundFreqType.Automatic)
 			{
-				m.Settings[(int)BraleTraSettings.Setting.FundamentalFrequency].Value = daiController.GetFundamentalFreq ();
+				m.Settings[(int)BraleTraSettings.Setting.FundFreqValue].Value = daiController.GetFundamentalFreq ();
 			}
 			RefreshLabel ();
 		}
@@ -923,7 +923,7 @@ namespace RaltaLia.Instruments.BraleTra
 			System.Type resType = typeof (Strings);
 			switch (((LVSetting)sender).Id)
 			{
-				case (int)BraleTraSettings.Setting.NBR_HARMONICS:
+				case (int)BraleTraSettings.Setting.Harmonics:
 					// Rebuilds the bars for the new count. The loop then refills them from the
 					// grid, skipping rows that do not exist yet.
 					InitializeHarmonics ();
@@ -939,20 +939,20 @@ namespace RaltaLia.Instruments.BraleTra
 					}
 					break;
 
-				case (int)BraleTraSettings.Setting.Cursor:
+				case (int)BraleTraSettings.Setting.Cursors:
 					// The step buttons are enabled whenever the cursor setting is not Off.
-					this.cur1BackButton.Enabled = !((OnOffEnumFullText)module.Settings[(int)BraleTraSettings.Setting.Cursor].Value == OnOffEnumFullText.Off);
-					this.cur1ForwButton.Enabled = !((OnOffEnumFullText)module.Settings[(int)BraleTraSettings.Setting.Cursor].Value == OnOffEnumFullText.Off);
-					this.cur2BackButton.Enabled = !((OnOffEnumFullText)module.Settings[(int)BraleTraSettings.Setting.Cursor].Value == OnOffEnumFullText.Off);
-					this.cur2ForwButton.Enabled = !((OnOffEnumFullText)module.Settings[(int)BraleTraSettings.Setting.Cursor].Value == OnOffEnumFullText.Off);
-					if ((BraleTraSettings.Cursors)module.Settings[(int)BraleTraSettings.Setting.Cursor].Value == BraleTraSettings.Cursors.Horizontal)
+					this.cur1BackButton.Enabled = !((OnOffEnumFullText)module.Settings[(int)BraleTraSettings.Setting.Cursors].Value == OnOffEnumFullText.Off);
+					this.cur1ForwButton.Enabled = !((OnOffEnumFullText)module.Settings[(int)BraleTraSettings.Setting.Cursors].Value == OnOffEnumFullText.Off);
+					this.cur2BackButton.Enabled = !((OnOffEnumFullText)module.Settings[(int)BraleTraSettings.Setting.Cursors].Value == OnOffEnumFullText.Off);
+					this.cur2ForwButton.Enabled = !((OnOffEnumFullText)module.Settings[(int)BraleTraSettings.Setting.Cursors].Value == OnOffEnumFullText.Off);
+					if ((BraleTraSettings.Cursors)module.Settings[(int)BraleTraSettings.Setting.Cursors].Value == BraleTraSettings.Cursors.Horizontal)
 					{
 						this.cursorHorizontal1.DoDraw = true;
 						this.cursorHorizontal2.DoDraw = true;
 						this.cursorVertical1.DoDraw = false;
 						this.cursorVertical2.DoDraw = false;
 					}
-					else if ((BraleTraSettings.Cursors)module.Settings[(int)BraleTraSettings.Setting.Cursor].Value == BraleTraSettings.Cursors.Vertical)
+					else if ((BraleTraSettings.Cursors)module.Settings[(int)BraleTraSettings.Setting.Cursors].Value == BraleTraSettings.Cursors.Vertical)
 					{
 						this.cursorHorizontal1.DoDraw = false;
 						this.cursorHorizontal2.DoDraw = false;
@@ -968,12 +968,12 @@ namespace RaltaLia.Instruments.BraleTra
 					}
 					break;
 
-				case (int)BraleTraSettings.Setting.YAxisMax:
-				case (int)BraleTraSettings.Setting.Scale:
-					// The axis is split into ten divisions. For example, a YAxisMax of 5 gives a
-					// spacing of 0.5 and a Max of 5; one decimal is shown because the spacing is
-					// below 1.
-					yAxis.Spacing = (Int32)module.Settings[(int)BraleTraSettings.Setting.YAxisMax].Value / 10F;
+				case (int)BraleTraSettings.Setting.ScaleSetting:
+				case (int)BraleTraSettings.Setting.ScaleType:
+					// The axis is split into ten divisions. Scale values are ten times the axis max,
+					// so a ScaleSetting of 50 gives a Max of 5 and a spacing of 0.5; one decimal is
+					// shown because the spacing is below 1.
+					yAxis.Spacing = (Int32)module.Settings[(int)BraleTraSettings.Setting.ScaleSetting].Value / 100F;
 					yAxis.Max = 10 * yAxis.Spacing;
 					if (yAxis.Spacing < 1)
 					{
@@ -988,7 +988,7 @@ namespace RaltaLia.Instruments.BraleTra
 					if ((Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value >= 1 &&
 						(Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value <= 4) //E1, E2, E3, E4
 					{
-						if ((BraleTraSettings.ScaleTypeE)module.Settings[(int)BraleTraSettings.Setting.Scale].Value != BraleTraSettings.ScaleTypeE.V)
+						if ((BraleTraSettings.ScaleTypeE)module.Settings[(int)BraleTraSettings.Setting.ScaleType].Value != BraleTraSettings.ScaleTypeE.V)
 						{
 							LVThreadSafe.SetPropertyFromResKey (labelyUnits, resType, "LKEY_125", "Text", null);
 							LVThreadSafe.SetPropertyFromResKey (this, resType, "LKEY_125", "TextLabelLevel", null);
@@ -1006,7 +1006,7 @@ namespace RaltaLia.Instruments.BraleTra
 					if ((Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value >= 5 &&
 						(Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value <= 8) //I1, I2, I3, I4
 					{
-						if ((BraleTraSettings.ScaleTypeI)module.Settings[(int)BraleTraSettings.Setting.Scale].Value != BraleTraSettings.ScaleTypeI.A)
+						if ((BraleTraSettings.ScaleTypeI)module.Settings[(int)BraleTraSettings.Setting.ScaleType].Value != BraleTraSettings.ScaleTypeI.A)
 						{
 							LVThreadSafe.SetPropertyFromResKey (labelyUnits, resType, "LKEY_125", "Text", null);
 							LVThreadSafe.SetPropertyFromResKey (this, resType, "LKEY_125", "TextLabelLevel", null);
@@ -1018,7 +1018,7 @@ namespace RaltaLia.Instruments.BraleTra
 							LVThreadSafe.SetPropertyFromResKey (this, resType, "LKEY_129", "TextLabelLevel", null);
 							units = "A";
 
-							// The ampere scale is ten times finer. For example, a YAxisMax of 5
+							// The ampere scale is ten times finer. For example, a ScaleSetting of 50
 							// gives a spacing of 0.05, a Max of 0.5, and two decimals.
 							yAxis.Spacing /= 10;
 							yAxis.Max = 10 * yAxis.Spacing;
@@ -1039,7 +1039,7 @@ namespace RaltaLia.Instruments.BraleTra
 						int aioIndex = (Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value;
 						if (aiTypes[aioIndex - 9] == 0)
 						{
-							if ((BraleTraSettings.ScaleTypeE)module.Settings[(int)BraleTraSettings.Setting.Scale].Value != BraleTraSettings.ScaleTypeE.V)
+							if ((BraleTraSettings.ScaleTypeE)module.Settings[(int)BraleTraSettings.Setting.ScaleType].Value != BraleTraSettings.ScaleTypeE.V)
 							{
 								LVThreadSafe.SetPropertyFromResKey (labelyUnits, resType, "LKEY_125", "Text", null);
 								LVThreadSafe.SetPropertyFromResKey (this, resType, "LKEY_125", "TextLabelLevel", null);
@@ -1054,7 +1054,7 @@ namespace RaltaLia.Instruments.BraleTra
 						}
 						else if (aiTypes[aioIndex - 9] == 1)
 						{
-							if ((BraleTraSettings.ScaleTypeI)module.Settings[(int)BraleTraSettings.Setting.Scale].Value != BraleTraSettings.ScaleTypeI.A)
+							if ((BraleTraSettings.ScaleTypeI)module.Settings[(int)BraleTraSettings.Setting.ScaleType].Value != BraleTraSettings.ScaleTypeI.A)
 							{
 								LVThreadSafe.SetPropertyFromResKey (labelyUnits, resType, "LKEY_125", "Text", null);
 								LVThreadSafe.SetPropertyFromResKey (this, resType, "LKEY_125", "TextLabelLevel", null);
@@ -1091,7 +1091,7 @@ namespace RaltaLia.Instruments.BraleTra
 					break;
 
 				// An Input change alone only refreshes the labels and the display. The units are
-				// recomputed only when YAxisMax or Scale changes.
+				// recomputed only when ScaleSetting or ScaleType changes.
 				case (int)BraleTraSettings.Setting.Input:
 				default:
 					break;
@@ -1680,15 +1680,15 @@ namespace RaltaLia.Instruments.BraleTra
 		private void RefreshLabel ()
 		{
 			BraleTraModule m = BraleTra.GetApp ().Module;
-			if (((BraleTraSettings.Cursors)m.Settings[(int)BraleTraSettings.Setting.Cursor].Value ==
+			if (((BraleTraSettings.Cursors)m.Settings[(int)BraleTraSettings.Setting.Cursors].Value ==
 				BraleTraSettings.Cursors.Vertical))
 			{
 				// The cursor position minus 0.5 gives the harmonic index. For example, 3.5 gives
 				// harmonic 3, and with a 50 Hz fundamental the frequency reads 150.0.
 				this.labelHarmonicCur1.Text = (this.cursorVertical1.Position - 0.5F).ToString ("N0");
 				this.labelHarmonicCur2.Text = (this.cursorVertical2.Position - 0.5F).ToString ("N0");
-				this.labelFrequencyCur1.Text = ((this.cursorVertical1.Position - 0.5F) * (float)Convert.ToDecimal (m.Settings[(int)BraleTraSettings.Setting.FundamentalFrequency].Value)).ToString ("N1");
-				this.labelFrequencyCur2.Text = ((this.cursorVertical2.Position - 0.5F) * (float)Convert.ToDecimal (m.Settings[(int)BraleTraSettings.Setting.FundamentalFrequency].Value)).ToString ("N1");
+				this.labelFrequencyCur1.Text = ((this.cursorVertical1.Position - 0.5F) * (float)Convert.ToDecimal (m.Settings[(int)BraleTraSettings.Setting.FundFreqValue].Value)).ToString ("N1");
+				this.labelFrequencyCur2.Text = ((this.cursorVertical2.Position - 0.5F) * (float)Convert.ToDecimal (m.Settings[(int)BraleTraSettings.Setting.FundFreqValue].Value)).ToString ("N1");
 				try
 				{
 					// The ampere unit label gets three decimals because of its finer scale. Other
@@ -1714,7 +1714,7 @@ namespace RaltaLia.Instruments.BraleTra
 					this.labelLevelCur2.Text = ".";
 				}
 			}
-			if ((BraleTraSettings.Cursors)m.Settings[(int)BraleTraSettings.Setting.Cursor].Value ==
+			if ((BraleTraSettings.Cursors)m.Settings[(int)BraleTraSettings.Setting.Cursors].Value ==
 				BraleTraSettings.Cursors.Horizontal)
 			{
 				// Horizontal cursors measure level only, so harmonic and frequency show ".".
@@ -1745,7 +1745,7 @@ namespace RaltaLia.Instruments.BraleTra
 		private void OnCenterPanelObjMouseDown (object sender, Int32 x, Int32 y, LVGraphicDrawable[] obj)
 		{
 			BraleTraModule m = BraleTra.GetApp ().Module;
-			if ((BraleTraSettings.Cursors)m.Settings[(int)BraleTraSettings.Setting.Cursor].Value ==
+			if ((BraleTraSettings.Cursors)m.Settings[(int)BraleTraSettings.Setting.Cursors].Value ==
 				BraleTraSettings.Cursors.Horizontal)
 			{
 				for (int i = 0; i < obj.Length; i++)
@@ -1785,7 +1785,7 @@ namespace RaltaLia.Instruments.BraleTra
 					}
 				}
 			}
-			if ((BraleTraSettings.Cursors)m.Settings[(int)BraleTraSettings.Setting.Cursor].Value ==
+			if ((BraleTraSettings.Cursors)m.Settings[(int)BraleTraSettings.Setting.Cursors].Value ==
 				BraleTraSettings.Cursors.Vertical)
 			{
 				for (int i = 0; i < obj.Length; i++)
@@ -1845,7 +1845,7 @@ namespace RaltaLia.Instruments.BraleTra
 			LVModule m = BraleTra.GetApp ().Module;
 			if (selectedCursor != null)
 			{
-				if ((BraleTraSettings.Cursors)m.Settings[(int)BraleTraSettings.Setting.Cursor].Value ==
+				if ((BraleTraSettings.Cursors)m.Settings[(int)BraleTraSettings.Setting.Cursors].Value ==
 					BraleTraSettings.Cursors.Horizontal)
 				{
 					float data = yAxis.GetAxisDataFromImgData (y);
@@ -1880,7 +1880,7 @@ namespace RaltaLia.Instruments.BraleTra
 					}
 					((LVGraphicCursor)selectedCursor).Position = data;
 				}
-				if ((BraleTraSettings.Cursors)m.Settings[(int)BraleTraSettings.Setting.Cursor].Value ==
+				if ((BraleTraSettings.Cursors)m.Settings[(int)BraleTraSettings.Setting.Cursors].Value ==
 					BraleTraSettings.Cursors.Vertical)
 				{
 					float data = xVirtualAxis.GetAxisDataFromImgData (x);
@@ -1970,7 +1970,7 @@ namespace RaltaLia.Instruments.BraleTra
 					this.labelyUnits.BackColor = (Color)((LVSetting)sender).Value;
 					break;
 
-				case (int)BraleTraColorSettings.Setting.Data:
+				case (int)BraleTraColorSettings.Setting.Components:
 					this.histogram.ItemColor = (Color)((LVSetting)sender).Value;
 					break;
 
@@ -2001,7 +2001,7 @@ namespace RaltaLia.Instruments.BraleTra
 					this.labelyUnits.ForeColor = (Color)((LVSetting)sender).Value;
 					break;
 
-				case (int)BraleTraColorSettings.Setting.Border:
+				case (int)BraleTraColorSettings.Setting.Graduations:
 					this.graphicGrid.ItemColor = (Color)((LVSetting)sender).Value;
 					this.graphicGrid.BorderColor = (Color)((LVSetting)sender).Value;
 					break;
@@ -2036,7 +2036,7 @@ namespace RaltaLia.Instruments.BraleTra
 		public void InitializeHarmonics ()
 		{
 			LVModule m = BraleTra.GetApp ().Module;
-			this.nbHarmonics = (Int32)m.Settings[(int)BraleTraSettings.Setting.NBR_HARMONICS].Value;
+			this.nbHarmonics = (Int32)m.Settings[(int)BraleTraSettings.Setting.Harmonics].Value;
 			// One more slot than the highest harmonic, so bar nbHarmonics ends before Max. For
 			// example, 10 harmonics give Max 11.
 			xAxis.Max = nbHarmonics + 1;

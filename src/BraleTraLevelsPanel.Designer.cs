@@ -260,7 +260,7 @@ namespace RaltaLia.Instruments.BraleTra
                 case BraleTraSettings.Input.E4:
                     {
                         BraleTraSettings.ScaleTypeE scaleType = (BraleTraSettings.ScaleTypeE)(((LVCommonSettings)settings)[2].Value);
-                        if (scaleType == BraleTraSettings.ScaleTypeE.Full)
+                        if (scaleType == BraleTraSettings.ScaleTypeE.PercentDC)
                         {
                             dataGridViewLevels.Rows[0].Cells["harmonicsLevelsColumn"].Value = (data[(1 * NBR_HARMONICS_ROWS) + 2]).ToString(levelsFormat);
                             for (int row = 1; row <= NBR_HARMONICS; row++)
@@ -300,7 +300,7 @@ namespace RaltaLia.Instruments.BraleTra
                 case BraleTraSettings.Input.I4:
                     {
                         BraleTraSettings.ScaleTypeI scaleTypeI = (BraleTraSettings.ScaleTypeI)(((LVCommonSettings)settings)[2].Value);
-                        if (scaleTypeI == BraleTraSettings.ScaleTypeI.Full)
+                        if (scaleTypeI == BraleTraSettings.ScaleTypeI.PercentDC)
                         {
                             dataGridViewLevels.Rows[0].Cells["harmonicsLevelsColumn"].Value = (data[(1 * NBR_HARMONICS_ROWS) + 2]).ToString(levelsFormat);
                             for (int row = 1; row <= NBR_HARMONICS; row++)
@@ -345,7 +345,7 @@ namespace RaltaLia.Instruments.BraleTra
                     if (this.aiTypes[(int)inputSignal - 9] == 0)
                     {
                         BraleTraSettings.ScaleTypeE scaleType = (BraleTraSettings.ScaleTypeE)(((LVCommonSettings)settings)[2].Value);
-                        if (scaleType == BraleTraSettings.ScaleTypeE.Full)
+                        if (scaleType == BraleTraSettings.ScaleTypeE.PercentDC)
                         {
                             dataGridViewLevels.Rows[0].Cells["harmonicsLevelsColumn"].Value = (data[(1 * NBR_HARMONICS_ROWS) + 2]).ToString(levelsFormat);
                             for (int row = 1; row <= NBR_HARMONICS; row++)
@@ -384,7 +384,7 @@ namespace RaltaLia.Instruments.BraleTra
                     else if (this.aiTypes[(int)inputSignal - 9] == 1)
                     {
                         BraleTraSettings.ScaleTypeI scaleTypeI = (BraleTraSettings.ScaleTypeI)(((LVCommonSettings)settings)[2].Value);
-                        if (scaleTypeI == BraleTraSettings.ScaleTypeI.Full)
+                        if (scaleTypeI == BraleTraSettings.ScaleTypeI.PercentDC)
                         {
                             dataGridViewLevels.Rows[0].Cells["harmonicsLevelsColumn"].Value = (data[(1 * NBR_HARMONICS_ROWS) + 2]).ToString(levelsFormat);
                             for (int row = 1; row <= NBR_HARMONICS; row++)
@@ -654,7 +654,7 @@ namespace RaltaLia.Instruments.BraleTra
             this.dataGridViewLevels.RowsDefaultCellStyle = dataGridViewCellStyle3;
             this.dataGridViewLevels.RowTemplate.DefaultCellStyle.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
             this.dataGridViewLevels.RowTemplate.DefaultCellStyle.WrapMode = System.Windows.Forms.DataGridViewTriState.False;
-            this.dataGridViewLevels.RowTemplate.Height = 17;
+            this.dataGridViewLevels.RowTemplate.Height = 18;
             this.dataGridViewLevels.RowTemplate.ReadOnly = true;
             this.dataGridViewLevels.RowTemplate.Resizable = System.Windows.Forms.DataGridViewTriState.False;
             this.dataGridViewLevels.Size = new System.Drawing.Size(205, 360);
@@ -723,7 +723,7 @@ namespace RaltaLia.Instruments.BraleTra
             this.dataGridViewDistortion.RowsDefaultCellStyle = dataGridViewCellStyle6;
             this.dataGridViewDistortion.RowTemplate.DefaultCellStyle.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
             this.dataGridViewDistortion.RowTemplate.DefaultCellStyle.WrapMode = System.Windows.Forms.DataGridViewTriState.False;
-            this.dataGridViewDistortion.RowTemplate.Height = 17;
+            this.dataGridViewDistortion.RowTemplate.Height = 18;
             this.dataGridViewDistortion.RowTemplate.ReadOnly = true;
             this.dataGridViewDistortion.RowTemplate.Resizable = System.Windows.Forms.DataGridViewTriState.False;
             this.dataGridViewDistortion.Size = new System.Drawing.Size(205, 141);

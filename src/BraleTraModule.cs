@@ -3,10 +3,8 @@ using RaltaLia;
 
 using System.Windows.Forms;
 
-using RaltaLia.Instruments.Remoting;
 using RaltaLia.LVDacEms.LVEmsCommon;
 using RaltaLia.Instruments;
-using RaltaLia.Instruments.BraleTra.Data;
 
 namespace RaltaLia.Instruments.BraleTra
 {
@@ -86,12 +84,34 @@ namespace RaltaLia.Instruments.BraleTra
 
         public virtual void GetSettings(ref BraleTraEmsSerializable harmonicSerialize)
         {
-
+            harmonicSerialize.Input = (int)mSettings[(int)BraleTraSettings.Setting.Input].Value;
+            harmonicSerialize.ScaleType = (int)mSettings[(int)BraleTraSettings.Setting.ScaleType].Value;
+            harmonicSerialize.ScaleSetting = (int)mSettings[(int)BraleTraSettings.Setting.ScaleSetting].Value;
+            harmonicSerialize.FundFreqType = (int)mSettings[(int)BraleTraSettings.Setting.FundFreqType].Value;
+            harmonicSerialize.FundFreqValue = (float)mSettings[(int)BraleTraSettings.Setting.FundFreqValue].Value;
+            harmonicSerialize.Harmonics = (int)mSettings[(int)BraleTraSettings.Setting.Harmonics].Value;
+            harmonicSerialize.Cursors = (int)mSettings[(int)BraleTraSettings.Setting.Cursors].Value;
         }
 
+        /// <summary>
+        /// The input is set first, so the scale lists it rebuilds take the scale type and then the
+        /// scale setting in their own enum types.
+        /// </summary>
         public virtual void SetSettings(BraleTraEmsSerializable harmonicDeserialize)
         {
+            SetSetting(BraleTraSettings.Setting.Input, harmonicDeserialize.Input);
+            SetSetting(BraleTraSettings.Setting.ScaleType, harmonicDeserialize.ScaleType);
+            SetSetting(BraleTraSettings.Setting.ScaleSetting, harmonicDeserialize.ScaleSetting);
+            SetSetting(BraleTraSettings.Setting.FundFreqType, harmonicDeserialize.FundFreqType);
+            mSettings[(int)BraleTraSettings.Setting.FundFreqValue].Value = harmonicDeserialize.FundFreqValue;
+            SetSetting(BraleTraSettings.Setting.Harmonics, harmonicDeserialize.Harmonics);
+            SetSetting(BraleTraSettings.Setting.Cursors, harmonicDeserialize.Cursors);
+        }
 
+        private void SetSetting(BraleTraSettings.Setting id, int value)
+        {
+            LVSetting setting = mSettings[(int)id];
+            setting.Value = Enum.ToObject(setting.Value.GetType(), value);
         }
 
         public BraleTraColorSettings ColorSettings

@@ -330,6 +330,7 @@ namespace RaltaLia.Instruments.BraleTra
             // Arrival of data completes a single refresh, so the one-shot button is released.
             this.tsBtnRefresh.Checked = false;
             this.harmonicGraphic.UpdateData(data);
+            this.levelsPanel.LevelsUnitsText = "[ " + this.harmonicGraphic.GetUnits() + " ]";
             this.levelsPanel.UpdateData(data);
             // The graph is given the levels panel after both updates, so that it reads the values
             // just computed.
@@ -476,6 +477,8 @@ namespace RaltaLia.Instruments.BraleTra
 		public virtual void AIChanged(int[] types)
 		{
 			this.HarmonicSettingsPanel.AIChanged(types);
+			this.levelsPanel.AIChanged(types);
+			this.harmonicGraphic.AIChanged(types);
 		}
 
 		public virtual void UnitsChanged(Int32 unitsType)
@@ -529,19 +532,19 @@ namespace RaltaLia.Instruments.BraleTra
             LVApp app = LVApp.GetApp();
             LVModule mod=app.Module;
             BraleTraSettings.FundFreqType fundFreq;
-            fundFreq=(BraleTraSettings.FundFreqType)mod.Settings[(int)BraleTraSettings.Setting.FundFreq].Value; 
+            fundFreq=(BraleTraSettings.FundFreqType)mod.Settings[(int)BraleTraSettings.Setting.FundFreqType].Value; 
             // Only when the fundamental follows the network is the control frequency forced: 60 Hz
             // for both 60 Hz networks and 50 Hz for every other network.
-            if ( fundFreq==BraleTraSettings.FundFreqType.NetworkFreq )
+            if ( fundFreq==BraleTraSettings.FundFreqType.Network )
             {
                 if (network == LVEmsGlobal.ACNetwork.Network60Hz||
                     network == LVEmsGlobal.ACNetwork.Network60HzSinglePhase)
                 {
-                    mod.Settings[(int)BraleTraSettings.Setting.CtrlFundFreq].Value=60f;
+                    mod.Settings[(int)BraleTraSettings.Setting.FundFreqValue].Value=60f;
                 }
                 else
                 {
-                    mod.Settings[(int)BraleTraSettings.Setting.CtrlFundFreq].Value=50f;
+                    mod.Settings[(int)BraleTraSettings.Setting.FundFreqValue].Value=50f;
                 }
             }
             this.Refresh();
@@ -620,12 +623,11 @@ namespace RaltaLia.Instruments.BraleTra
         {
             bool autoScale;
             LVCommonSettings s = LVApp.GetApp().Module.Settings;
-            // Auto scale is available when either the voltage scale or the current scale is set to
-            // Auto.
-            if (((BraleTraSettings.ScaleType)s[(int)BraleTraSettings.Setting.Scale].Value == 
-                BraleTraSettings.ScaleType.Auto) ||
-                ((BraleTraSettings.ScaleTypeI)s[(int)BraleTraSettings.Setting.ScaleI].Value == 
-                BraleTraSettings.ScaleTypeI.Auto))
+            // Auto scale is available when the scale type is the voltage or the current unit.
+            if (((BraleTraSettings.ScaleTypeE)s[(int)BraleTraSettings.Setting.ScaleType].Value == 
+                BraleTraSettings.ScaleTypeE.V) ||
+                ((BraleTraSettings.ScaleTypeI)s[(int)BraleTraSettings.Setting.ScaleType].Value == 
+                BraleTraSettings.ScaleTypeI.A))
             {
                 autoScale=true;
             }
@@ -1109,6 +1111,10 @@ namespace RaltaLia.Instruments.BraleTra
             this.harmonicGraphic.Show(this.dockPanel);
 
             this.InitEventPropertyGrid();
+            // The restored input and cursors are set again so the scale lists, the graph and the
+            // refresh controls follow them.
+            s[BraleTraSettings.Setting.Input].Value = s[BraleTraSettings.Setting.Input].Value;
+            s[BraleTraSettings.Setting.Cursors].Value = s[BraleTraSettings.Setting.Cursors].Value;
 
             this.harmonicGraphic.Activate();
 
@@ -1156,12 +1162,12 @@ namespace RaltaLia.Instruments.BraleTra
             // Each handler is removed before it is added, so repeated calls through
             // ResetSettingsHandlers leave exactly one subscription per setting.
             s[BraleTraSettings.Setting.Input].SettingChanged -= new EventHandler(this.OnSettingChanged);
-            ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.SquareScale].SettingChanged -= new EventHandler(this.OnSettingChanged);
-            ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleI].SettingChanged -= new EventHandler(this.OnSettingChanged);
+            ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleSetting].SettingChanged -= new EventHandler(this.OnSettingChanged);
+            ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleType].SettingChanged -= new EventHandler(this.OnSettingChanged);
 
             s[BraleTraSettings.Setting.Input].SettingChanged += new EventHandler(this.OnSettingChanged);
-            ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.SquareScale].SettingChanged += new EventHandler(this.OnSettingChanged);
-            ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleI].SettingChanged += new EventHandler(this.OnSettingChanged);
+            ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleSetting].SettingChanged += new EventHandler(this.OnSettingChanged);
+            ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleType].SettingChanged += new EventHandler(this.OnSettingChanged);
         }
 
         /// <summary>
@@ -1217,7 +1223,7 @@ namespace RaltaLia.Instruments.BraleTra
                     }
                     break;
                 
-                case (int)BraleTraSettings.Setting.SquareScale:
+                case (int)BraleTraSettings.Setting.ScaleSetting:
                     this.InitEventPropertyGrid();
                     // currentData starts as a one-element placeholder, and a length above 1 marks
                     // real data. Scale changes only redraw data that has actually been received.
@@ -1225,6 +1231,7 @@ namespace RaltaLia.Instruments.BraleTra
                     {
                         try
                         {
+                            this.LevelsPanel.LevelsUnitsText = "[ " + this.harmonicGraphic.GetUnits() + " ]";
                             this.LevelsPanel.UpdateData(currentData);
                             this.harmonicGraphic.UpdateData(currentData);
                         }
@@ -1232,21 +1239,16 @@ namespace RaltaLia.Instruments.BraleTra
                     }
                     break;
 
-                case (int)BraleTraSettings.Setting.ReferenceInput:
-                    break;
-
-                case (int)BraleTraSettings.Setting.Scale:
-                    break;
-
-                case (int)BraleTraSettings.Setting.ScaleI:
-                    scaleI = (Int32)((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleI].Value;
-                    // ScaleI is compared against the ScaleType.Auto value, not the ScaleTypeI
-                    // value, so the two enums must share that numeric value. In auto mode polling
-                    // slows to 2 s; otherwise it returns to 100 ms.
-                    if (scaleI == (int)BraleTraSettings.ScaleType.Auto)
+                case (int)BraleTraSettings.Setting.ScaleType:
+                    scaleI = (Int32)((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleType].Value;
+                    // The scale type is compared against the ScaleTypeE.V value, not the ScaleTypeI
+                    // value, so the two enums must share that numeric value. With the unit scale
+                    // polling slows to 2 s; otherwise it returns to 100 ms.
+                    if (scaleI == (int)BraleTraSettings.ScaleTypeE.V)
                         this.timer.Interval = 2000;
                     else
                         this.timer.Interval = 100;
+                    this.EnableAutoScale();
                     break;
             }
         }
@@ -1978,14 +1980,14 @@ namespace RaltaLia.Instruments.BraleTra
             BraleTraModule m = (BraleTraModule)LVApp.GetApp().Module;
             BraleTraSettings s = (BraleTraSettings)m.Settings;
             //
-            Int32 scale = (Int32)((LVCommonSettings)s)[(int)BraleTraSettings.Setting.Scale].Value;
+            Int32 scale = (Int32)((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleType].Value;
             BraleTraSettings.Input input = (BraleTraSettings.Input)s[(int)BraleTraSettings.Setting.Input].Value;
 
             // Get the type of values stored in the scale settings
-            Type typeOfSetting = ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.Scale].Value.GetType();
+            Type typeOfSetting = ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleSetting].Value.GetType();
             
             // Determine which scale to use
-            if (scale == (int)BraleTraSettings.ScaleType.Auto)
+            if (scale == (int)BraleTraSettings.ScaleTypeE.V)
             {
                 if (input != BraleTraSettings.Input.None)
                 {
@@ -2004,9 +2006,11 @@ namespace RaltaLia.Instruments.BraleTra
                     // From the scale setting, get the supported values
                     itemsInEnum = Enum.GetValues(typeOfSetting);
 
-                    // Current scales are in steps ten times finer than the level values, so the
-                    // maximum is multiplied by 10 before it is compared with the enum values.
-                    if (((LVCommonSettings)s)[(int)BraleTraSettings.Setting.Scale].Value.GetType()==typeof(BraleTraSettings.ScaleTypeI))
+                    // Scale values are ten times the level, and current scales are ten times finer
+                    // again, so the maximum is multiplied by 10, and by 10 more for currents, before
+                    // it is compared with the enum values.
+                    maxHarmonic*=10;
+                    if (((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleType].Value.GetType()==typeof(BraleTraSettings.ScaleTypeI))
                     {
                         maxHarmonic*=10;
                     }
@@ -2016,7 +2020,7 @@ namespace RaltaLia.Instruments.BraleTra
                     {
                         if (maxHarmonic < ((int)itemsInEnum.GetValue(i)))
                         {
-                            ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.Scale].Value = itemsInEnum.GetValue(i);
+                            ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleSetting].Value = itemsInEnum.GetValue(i);
                             return;
                         }
                     }						

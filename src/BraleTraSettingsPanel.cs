@@ -121,7 +121,35 @@ namespace RaltaLia.Instruments.BraleTra
             this.module9063Index = index;
         }
 
-        protected virtual void OnSettingsChanged(object sender, System.EventArgs args){}
+        /// <summary>
+        /// An input change rebuilds the scale type for E or I inputs (None locks the scale fields),
+        /// a scale type change rebuilds the scale setting, and a fundamental type change applies the
+        /// frequency lock again. AI inputs take the E or I lists by their type.
+        /// </summary>
+        protected virtual void OnSettingsChanged(object sender, System.EventArgs args)
+        {
+            BraleTraSettings settings = (BraleTraSettings)BraleTra.GetApp().Module.Settings;
+            int input = (int)settings[BraleTraSettings.Setting.Input].Value;
+            if (input >= (int)BraleTraSettings.Input.AI1)
+            {
+                input = aiTypes[input - (int)BraleTraSettings.Input.AI1] == 1 ? (int)BraleTraSettings.Input.I1 : (int)BraleTraSettings.Input.E1;
+            }
+            switch (((LVSetting)sender).Id)
+            {
+                case (int)BraleTraSettings.Setting.Input:
+                    ResetScaleType(input);
+                    break;
+                case (int)BraleTraSettings.Setting.ScaleType:
+                    if (input != (int)BraleTraSettings.Input.None)
+                    {
+                        ResetScaleSetting(input, ((LVComboBoxSetting)settings[BraleTraSettings.Setting.ScaleType]).GetIndexFromValue(settings[BraleTraSettings.Setting.ScaleType].Value));
+                    }
+                    break;
+                case (int)BraleTraSettings.Setting.FundFreqType:
+                    ActivateSettingsFrequency((PropertyBag)propertyGrid.SelectedObject);
+                    break;
+            }
+        }
 
         /// <summary>
         /// Returns null when the app or module is not yet available. RecreateSettingsModulePanel
@@ -182,6 +210,9 @@ namespace RaltaLia.Instruments.BraleTra
             BraleTraSettings settings = (BraleTraSettings)module.Settings;
             settings.ResetScaleSetting(input, scaleType);
             RecreateSettingsModulePanel();
+            // The value is written back so the graph, the levels table and the form see the new
+            // scale setting.
+            settings[BraleTraSettings.Setting.ScaleSetting].Value = settings[BraleTraSettings.Setting.ScaleSetting].Value;
         }
 
         protected void RecreateSettingsModulePanel()
