@@ -541,6 +541,8 @@ namespace RaltaLia.Instruments.BraleTra
         {
             InitializeHarmonicsLevels();
             InitializeDistortionLevels();
+            // The splitter leaves room for the distortion rows, which exist only from here on.
+            InitializeSplitter();
 
             dataGridViewLevels.ClearSelection();
             dataGridViewDistortion.ClearSelection();
