@@ -489,7 +489,8 @@ namespace RaltaLia.Instruments.BraleTra
             // Find our best space
             int height = this.Height;
             height -= dataGridViewDistortion.ColumnHeadersHeight;
-            height -= dataGridViewDistortion.Rows.GetRowsHeight(DataGridViewElementStates.None);
+            // The visible rows are all the rows; Mono counts no row for the None filter.
+            height -= dataGridViewDistortion.Rows.GetRowsHeight(DataGridViewElementStates.Visible);
             height -= splitContainer.SplitterWidth + 2;
             height -= splitContainer.Margin.Vertical;
 

@@ -329,12 +329,12 @@ namespace RaltaLia.Instruments.BraleTra
         {
             // Arrival of data completes a single refresh, so the one-shot button is released.
             this.tsBtnRefresh.Checked = false;
-            this.harmonicGraphic.UpdateData(data);
             this.levelsPanel.LevelsUnitsText = "[ " + this.harmonicGraphic.GetUnits() + " ]";
             this.levelsPanel.UpdateData(data);
-            // The graph is given the levels panel after both updates, so that it reads the values
-            // just computed.
+            // The graph is given the levels panel after the levels update and before its own, so
+            // that its cursor labels read the values just computed.
             this.harmonicGraphic.LevelsPanel = this.LevelsPanel;
+            this.harmonicGraphic.UpdateData(data);
             // The array reference is kept, not copied, and is reused when the square scale setting
             // changes.
             this.currentData=data;
