@@ -30,6 +30,11 @@ namespace RaltaLia.Instruments.BraleTra
         /// </summary>
         public override void Close()
 		{
+            if (this.mInstrumentMainForm.InvokeRequired)
+            {
+                mInstrumentMainForm.Invoke(new MethodInvoker(Close));
+                return;
+            }
             ((BraleTraModuleForm)mInstrumentMainForm).releaseParent();
 			mInstrumentMainForm.Close();
 		}
@@ -93,6 +98,10 @@ namespace RaltaLia.Instruments.BraleTra
 		/// <returns></returns>
         public override IEmsSerializable GetSettings()
 		{
+            if (this.mInstrumentMainForm.InvokeRequired)
+            {
+                return (IEmsSerializable)mInstrumentMainForm.Invoke(new GetSettingsThreadSafe(GetSettings));
+            }
 			BraleTraModule BraleTraModule = BraleTra.GetApp().Module;
             BraleTraEmsSerializable settings = new BraleTraEmsSerializable();
 			BraleTraModule.GetSettings(ref settings);
@@ -105,6 +114,11 @@ namespace RaltaLia.Instruments.BraleTra
 		/// <param name="harmonicDeserialize"></param>
 		public override void SetSettings( IEmsSerializable harmonicDeserialize, string daiVersion )
 		{
+            if (this.mInstrumentMainForm.InvokeRequired)
+            {
+                mInstrumentMainForm.Invoke(new SetSettingsThreadSafe(SetSettings), new object[] { harmonicDeserialize, daiVersion });
+                return;
+            }
 			BraleTraModule BraleTraModule = BraleTra.GetApp().Module;
 			BraleTraModule.SetSettings((BraleTraEmsSerializable)harmonicDeserialize);
 		}
@@ -133,6 +147,11 @@ namespace RaltaLia.Instruments.BraleTra
 
 		public override void SetACNetwork(RaltaLia.LVDacEms.LVEmsCommon.LVEmsGlobal.ACNetwork network)
 		{
+            if (this.mInstrumentMainForm.InvokeRequired)
+            {
+                mInstrumentMainForm.Invoke(new SetACNetworkThreadSafe(SetACNetwork), new object[] { network });
+                return;
+            }
             ((BraleTraModuleForm)mInstrumentMainForm).SetACNetwork(network);
 		}
 
@@ -145,6 +164,10 @@ namespace RaltaLia.Instruments.BraleTra
 		{
 			return ((BraleTraModuleForm)mInstrumentMainForm).GetConnectionState();
 		}
+
+		private delegate IEmsSerializable GetSettingsThreadSafe();
+		private delegate void SetSettingsThreadSafe(IEmsSerializable settings, string daiVersion);
+		private delegate void SetACNetworkThreadSafe(LVEmsGlobal.ACNetwork network);
 
 		#endregion
 	}

@@ -38,7 +38,9 @@ namespace RaltaLia.Localization
         /// </summary>
         public static void SetLanguage(string language)
         {
-            Thread.CurrentThread.CurrentUICulture = new CultureInfo(language);
+            CultureInfo culture = new CultureInfo(language);
+            CultureInfo.DefaultThreadCurrentUICulture = culture;
+            Thread.CurrentThread.CurrentUICulture = culture;
             foreach (DictionaryEntry entry in new Hashtable(sProviders))
             {
                 Control control = entry.Key as Control;
