@@ -48,6 +48,8 @@ namespace RaltaLia.Instruments.BraleTra
             set
             {
                 dataGridViewLevels.Columns["harmonicsLevelsColumn"].HeaderText = value;
+                // Mono repaints no column header for a new header text.
+                dataGridViewLevels.Invalidate();
             }
         }
 

@@ -23,14 +23,9 @@ namespace BraleTra.Tests
             f = fixture;
         }
 
-        private BraleTraGraphicPanel Graph
-        {
-            get { return InstrumentFixture.Field<BraleTraGraphicPanel>(f.Form, "harmonicGraphic"); }
-        }
-
         private T G<T>(string field)
         {
-            return InstrumentFixture.Field<T>(Graph, field);
+            return InstrumentFixture.Field<T>(f.Graph, field);
         }
 
         private void E1InVolts(string cursors)
@@ -46,12 +41,12 @@ namespace BraleTra.Tests
         public void VerticalCursorShowsHarmonicFrequencyAndLevelAndSteps()
         {
             E1InVolts("Vertical");
-            Assert.Equal("0.5", f.Ui(delegate { return Graph.TextLabelLevelCur1; }));
+            Assert.Equal("0.5", f.Ui(delegate { return f.Graph.TextLabelLevelCur1; }));
             f.Ui(delegate { G<LVButton>("cur1ForwButton").PerformClick(); });
-            Assert.Equal("1", f.Ui(delegate { return Graph.TextLabelHarmonicCur1; }));
-            Assert.Equal("60.0", f.Ui(delegate { return Graph.TextLabelFrequencyCur1; }));
-            Assert.Equal("3.2", f.Ui(delegate { return Graph.TextLabelLevelCur1; }));
-            Assert.Equal("40", f.Ui(delegate { return Graph.TextLabelHarmonicCur2; }));
+            Assert.Equal("1", f.Ui(delegate { return f.Graph.TextLabelHarmonicCur1; }));
+            Assert.Equal("60.0", f.Ui(delegate { return f.Graph.TextLabelFrequencyCur1; }));
+            Assert.Equal("3.2", f.Ui(delegate { return f.Graph.TextLabelLevelCur1; }));
+            Assert.Equal("40", f.Ui(delegate { return f.Graph.TextLabelHarmonicCur2; }));
         }
 
         [Fact]
@@ -59,9 +54,9 @@ namespace BraleTra.Tests
         {
             E1InVolts("Horizontal");
             f.Ui(delegate { G<LVButton>("cur1ForwButton").PerformClick(); });
-            Assert.Equal("0.1", f.Ui(delegate { return Graph.TextLabelLevelCur1; }));
+            Assert.Equal("0.1", f.Ui(delegate { return f.Graph.TextLabelLevelCur1; }));
             f.Ui(delegate { G<LVButton>("cur1ForwButton").PerformClick(); });
-            Assert.Equal("0.3", f.Ui(delegate { return Graph.TextLabelLevelCur1; }));
+            Assert.Equal("0.3", f.Ui(delegate { return f.Graph.TextLabelLevelCur1; }));
         }
 
         private void Mouse(string handler, int harmonic)
@@ -80,11 +75,11 @@ namespace BraleTra.Tests
         {
             E1InVolts("Vertical");
             Mouse("OnMouseDown", 30);
-            Assert.Equal("30", f.Ui(delegate { return Graph.TextLabelHarmonicCur2; }));
+            Assert.Equal("30", f.Ui(delegate { return f.Graph.TextLabelHarmonicCur2; }));
             Mouse("OnMouseMove", 25);
             Mouse("OnMouseUp", 25);
-            Assert.Equal("25", f.Ui(delegate { return Graph.TextLabelHarmonicCur2; }));
-            Assert.Equal("0", f.Ui(delegate { return Graph.TextLabelHarmonicCur1; }));
+            Assert.Equal("25", f.Ui(delegate { return f.Graph.TextLabelHarmonicCur2; }));
+            Assert.Equal("0", f.Ui(delegate { return f.Graph.TextLabelHarmonicCur1; }));
         }
 
         [Fact]

@@ -59,7 +59,7 @@ namespace BraleTra.Tests
             f.Choose("Setting", "Scale", "5 %");
             f.Choose("Type", "Scale", "V");
             Assert.Equal(S.ScaleSettingV._20V, f.Settings[S.Setting.ScaleSetting].Value);
-            Assert.Equal(20f, f.Ui(delegate { return InstrumentFixture.Field<LVGraphicLinAxis>(Graph, "yAxis").Max; }));
+            Assert.Equal(20f, f.Ui(delegate { return InstrumentFixture.Field<LVGraphicLinAxis>(f.Graph, "yAxis").Max; }));
         }
 
         [Fact]
@@ -77,13 +77,8 @@ namespace BraleTra.Tests
         public void NumberOfHarmonicsRebuildsTheBars()
         {
             f.Choose("Number of Harmonics", "Harmonics", "20");
-            Assert.Equal(21, f.Ui(delegate { return InstrumentFixture.Field<LVGraphicBarHistogram>(Graph, "histogram").GetBarQty(); }));
+            Assert.Equal(21, f.Ui(delegate { return InstrumentFixture.Field<LVGraphicBarHistogram>(f.Graph, "histogram").GetBarQty(); }));
             f.Choose("Number of Harmonics", "Harmonics", "40");
-        }
-
-        private BraleTraGraphicPanel Graph
-        {
-            get { return InstrumentFixture.Field<BraleTraGraphicPanel>(f.Form, "harmonicGraphic"); }
         }
     }
 }

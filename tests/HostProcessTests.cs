@@ -2,8 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Runtime.Serialization.Formatters.Binary;
 using RaltaLia.LVDacEms.LVEmsCommon;
 using Xunit;
@@ -45,15 +43,6 @@ namespace BraleTra.Tests
             throw new TimeoutException(start);
         }
 
-        private static int FreePort()
-        {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
         [Fact]
         public void HostStartsTheInstrumentAndCloseSavesItsSettingsForTheNextStart()
         {
@@ -62,7 +51,7 @@ namespace BraleTra.Tests
             foreach (string file in Directory.GetFiles(bin))
                 File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
             string config = Path.Combine(dir, "AcqHost.exe.config");
-            File.WriteAllText(config, File.ReadAllText(config).Replace("\"9070\"", "\"" + FreePort() + "\"").Replace("\"9071\"", "\"" + FreePort() + "\""));
+            File.WriteAllText(config, File.ReadAllText(config).Replace("\"9070\"", "\"" + InstrumentFixture.FreePort() + "\"").Replace("\"9071\"", "\"" + InstrumentFixture.FreePort() + "\""));
             BraleTraEmsSerializable state = new BraleTraEmsSerializable();
             state.Input = 5;
             state.ScaleType = 2;

@@ -73,7 +73,7 @@ namespace BraleTra.Tests
                 "tcp://127.0.0.1:" + instrumentPort + "/BraleTraFactory.rem");
         }
 
-        private static int FreePort()
+        public static int FreePort()
         {
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
@@ -126,6 +126,11 @@ namespace BraleTra.Tests
                 Assert.False(p.IsReadOnly, name + " is read-only");
                 p.SetValue(null, p.Converter.ConvertFromString(text));
             });
+        }
+
+        public BraleTraGraphicPanel Graph
+        {
+            get { return Field<BraleTraGraphicPanel>(Form, "harmonicGraphic"); }
         }
 
         public BraleTraSettings Settings

@@ -22,11 +22,6 @@ namespace BraleTra.Tests
             f = fixture;
         }
 
-        private BraleTraGraphicPanel Graph
-        {
-            get { return InstrumentFixture.Field<BraleTraGraphicPanel>(f.Form, "harmonicGraphic"); }
-        }
-
         [Fact]
         public void RefreshShowsTheInputLevelsInTheTableAndTheGraph()
         {
@@ -38,7 +33,7 @@ namespace BraleTra.Tests
             Assert.Equal("3.2", f.Level(1));
             Assert.Equal("0.6", f.Level(3));
             Assert.Equal("[ V ]", f.Ui(delegate { return f.Form.LevelsPanel.LevelsUnitsText; }));
-            Assert.Equal(3.2f, f.Ui(delegate { return InstrumentFixture.Field<LVGraphicBarHistogram>(Graph, "histogram").GetBar(1).Value; }), 3);
+            Assert.Equal(3.2f, f.Ui(delegate { return InstrumentFixture.Field<LVGraphicBarHistogram>(f.Graph, "histogram").GetBar(1).Value; }), 3);
         }
 
         [Fact]
@@ -62,7 +57,7 @@ namespace BraleTra.Tests
             f.Refresh();
             Assert.Equal("0.320", f.Level(1));
             Assert.Equal("[ A ]", f.Ui(delegate { return f.Form.LevelsPanel.LevelsUnitsText; }));
-            Assert.Equal("A", f.Ui(delegate { return Graph.Units; }));
+            Assert.Equal("A", f.Ui(delegate { return f.Graph.Units; }));
         }
 
         [Fact]

@@ -217,23 +217,20 @@ namespace RaltaLia.Windows.Forms
         }
     }
 
-    /// <summary>Plot background, border and dotted division lines; it covers the whole plot.</summary>
+    /// <summary>Plot border and dotted division lines; it covers the whole plot.</summary>
     public class LVGraphicGrid : LVGraphicDrawable
     {
         /// <summary>Number of divisions between horizontal lines (0 = no lines).</summary>
         public int HorizontalDivisionNb { get; set; } = 10;
         /// <summary>Number of divisions between vertical lines (0 = no lines).</summary>
         public int VerticalDivisionNb { get; set; } = 10;
-        /// <summary>Plot fill on screen; not used when printing.</summary>
+        /// <summary>Kept only: the panel fills the plot with its MainPanelcolor.</summary>
         public Color BackgroundColor { get; set; } = Color.White;
         public Color BorderColor { get; set; } = Color.Black;
 
         internal override void Draw(Graphics g, GraphArea a)
         {
             RectangleF r = a.Plot;
-            if (!a.Print)
-                using (Brush brush = new SolidBrush(BackgroundColor))
-                    g.FillRectangle(brush, r);
             using (Pen pen = new Pen(ItemColor) { DashStyle = DashStyle.Dot })
             {
                 for (int i = 1; i < HorizontalDivisionNb; i++)
