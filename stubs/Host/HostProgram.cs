@@ -5,7 +5,6 @@ using System.Collections;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
@@ -37,10 +36,6 @@ namespace RaltaLia.AcqHost
             try
             {
                 address = Setting("Address");
-                if (!IPAddress.IsLoopback(IPAddress.Parse(address)))
-                {
-                    throw new ConfigurationErrorsException("Address must be a loopback address");
-                }
                 hostPort = int.Parse(Setting("HostPort"));
                 instrumentPort = int.Parse(Setting("InstrumentPort"));
                 exe = Path.Combine(dir, Setting("InstrumentPath"));
@@ -135,11 +130,6 @@ namespace RaltaLia.AcqHost
             info.UseShellExecute = false;
             info.RedirectStandardInput = true;
             info.WorkingDirectory = Path.GetDirectoryName(exe);
-            string ioMap = Environment.GetEnvironmentVariable("MONO_IOMAP");
-            if (ioMap != null)
-            {
-                info.EnvironmentVariables["MONO_IOMAP"] = ioMap;
-            }
             Process process = new Process();
             process.StartInfo = info;
             process.EnableRaisingEvents = true;

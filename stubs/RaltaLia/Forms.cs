@@ -98,8 +98,10 @@ namespace RaltaLia.Windows.GuiComponents
         public string HelpNamespace { get; set; }
         public HelpNavigator HelpNavigator { get; set; }
 
+        /// <summary>Translates the form a first time.</summary>
         protected virtual void Initialize()
         {
+            OnTranslate(this, EventArgs.Empty);
         }
 
         /// <summary>Called after the language changes.</summary>
