@@ -12,7 +12,6 @@ namespace WeifenLuo.WinFormsUI.Docking
         internal readonly DockPanel DockPanel;
         internal readonly DockState State;
         internal DockContent Content;
-        internal double Weight = 1;
         private readonly FloatWindow floatWindow;
         private readonly int caption;
 
