@@ -130,7 +130,6 @@ namespace RaltaLia.Windows.Forms
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            UpdateLayout();
             Render(e.Graphics, ClientRectangle, 1, 1, false);
             base.OnPaint(e);
         }
