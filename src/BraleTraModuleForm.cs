@@ -2006,11 +2006,11 @@ namespace RaltaLia.Instruments.BraleTra
                     // From the scale setting, get the supported values
                     itemsInEnum = Enum.GetValues(typeOfSetting);
 
-                    // Scale values are ten times the level, and current scales are ten times finer
-                    // again, so the maximum is multiplied by 10, and by 10 more for currents, before
-                    // it is compared with the enum values.
+                    // Scale values are ten times the level, and the ScaleSettingA list is ten times
+                    // finer again, so the maximum is multiplied by 10, and by 10 more for that list,
+                    // before it is compared with the enum values.
                     maxHarmonic*=10;
-                    if (((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleType].Value.GetType()==typeof(BraleTraSettings.ScaleTypeI))
+                    if (typeOfSetting==typeof(BraleTraSettings.ScaleSettingA))
                     {
                         maxHarmonic*=10;
                     }

@@ -338,7 +338,7 @@ namespace RaltaLia.Instruments.BraleTra
 
         /// <summary>
         /// Rebuilds ScaleSetting from the input and the scale type, where 0 and 1 mean the percent
-        /// scales and 2 means the V or A scale. The old combo index is reused, so switching from 10
+        /// scales and 2 means the V or A scale (the _AI lists for the AI inputs). The old combo index is reused, so switching from 10
         /// % (index 6) to volts selects _50V.
         /// </summary>
         public void ResetScaleSetting(int input, int scaleType)
@@ -385,6 +385,34 @@ namespace RaltaLia.Instruments.BraleTra
                         case 2:
                             mSettings.Add(new LVComboBoxSetting(ScaleSettingA._001A, (int)Setting.ScaleSetting, "LKEY_73",
                               "LKEY_71", "LKEY_73", typeof(ScaleSettingA), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
+                            ((LVComboBoxSetting)this.mSettings[(int)Setting.ScaleSetting]).SetValueFromIndex(scaleIndex);
+                            break;
+                    }
+                    break;
+                case 9:
+                case 10:
+                case 11:
+                case 12:
+                case 13:
+                case 14:
+                case 15:
+                case 16:
+                    switch (scaleType)
+                    {
+                        case 0:
+                        case 1:
+                            mSettings.Add(new LVComboBoxSetting(ScaleSettingPercent._01, (int)Setting.ScaleSetting, "LKEY_73",
+                               "LKEY_71", "LKEY_73", typeof(ScaleSettingPercent), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
+                            ((LVComboBoxSetting)this.mSettings[(int)Setting.ScaleSetting]).SetValueFromIndex(scaleIndex);
+                            break;
+                        case 2:
+                            // The scale type list of an AI input tells whether it is a current.
+                            if (this.mSettings[(int)Setting.ScaleType].Value is ScaleTypeI)
+                                mSettings.Add(new LVComboBoxSetting(ScaleSettingA_AI._01A, (int)Setting.ScaleSetting, "LKEY_73",
+                                  "LKEY_71", "LKEY_73", typeof(ScaleSettingA_AI), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
+                            else
+                                mSettings.Add(new LVComboBoxSetting(ScaleSettingV_AI._01V, (int)Setting.ScaleSetting, "LKEY_73",
+                                  "LKEY_71", "LKEY_73", typeof(ScaleSettingV_AI), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
                             ((LVComboBoxSetting)this.mSettings[(int)Setting.ScaleSetting]).SetValueFromIndex(scaleIndex);
                             break;
                     }

@@ -124,19 +124,20 @@ namespace RaltaLia.Instruments.BraleTra
         /// <summary>
         /// An input change rebuilds the scale type for E or I inputs (None locks the scale fields),
         /// a scale type change rebuilds the scale setting, and a fundamental type change applies the
-        /// frequency lock again. AI inputs take the E or I lists by their type.
+        /// frequency lock again. AI inputs take the E or I scale type list by their type, and the
+        /// _AI scale setting lists.
         /// </summary>
         protected virtual void OnSettingsChanged(object sender, System.EventArgs args)
         {
             BraleTraSettings settings = (BraleTraSettings)BraleTra.GetApp().Module.Settings;
             int input = (int)settings[BraleTraSettings.Setting.Input].Value;
-            if (input >= (int)BraleTraSettings.Input.AI1)
-            {
-                input = aiTypes[input - (int)BraleTraSettings.Input.AI1] == 1 ? (int)BraleTraSettings.Input.I1 : (int)BraleTraSettings.Input.E1;
-            }
             switch (((LVSetting)sender).Id)
             {
                 case (int)BraleTraSettings.Setting.Input:
+                    if (input >= (int)BraleTraSettings.Input.AI1)
+                    {
+                        input = aiTypes[input - (int)BraleTraSettings.Input.AI1] == 1 ? (int)BraleTraSettings.Input.I1 : (int)BraleTraSettings.Input.E1;
+                    }
                     ResetScaleType(input);
                     break;
                 case (int)BraleTraSettings.Setting.ScaleType:

@@ -6,6 +6,7 @@ using RaltaLia;
 using RaltaLia.Instruments;
 using RaltaLia.Instruments.BraleTra;
 using RaltaLia.LVDacEms.LVEmsCommon;
+using RaltaLia.Windows.Forms;
 using Xunit;
 using S = RaltaLia.Instruments.BraleTra.BraleTraSettings;
 
@@ -79,9 +80,13 @@ namespace BraleTra.Tests
             proxy.AIChanged(new[] { 1, 0, 0, 0, 0, 0, 0, 0 });
             f.Choose("Input", "Input", "AI1");
             f.Choose("Type", "Scale", "A");
+            f.Choose("Setting", "Scale", "1 A");
+            Assert.Equal(1f, f.Ui(delegate { return InstrumentFixture.Field<LVGraphicLinAxis>(f.Graph, "yAxis").Max; }), 3);
             f.Refresh();
             Assert.Equal("1.500", f.Level(1));
             Assert.Equal("[ A ]", f.Ui(delegate { return f.Form.LevelsPanel.LevelsUnitsText; }));
+            f.Click("autoScaleMenuItem");
+            Assert.Equal(S.ScaleSettingA_AI._2A, f.Settings[S.Setting.ScaleSetting].Value);
             proxy.AIChanged(new int[8]);
             f.Choose("Input", "Input", "AI1");
             Assert.Equal(S.ScaleTypeE.V, f.Settings[S.Setting.ScaleType].Value);
