@@ -1322,6 +1322,8 @@ namespace RaltaLia.Instruments.BraleTra
                             dialog.SetBounds(20, 20, this.Width, this.Height);
                         }
                         dialog.ShowDialog();
+                        // Mono leaves the preview's controller on the document, which then prints nothing.
+                        this.printDocument.PrintController = new StandardPrintController();
                     }
                     catch
                     {

@@ -87,6 +87,18 @@ namespace BraleTra.Tests
             Bitmap[] landscape = Pages(true);
             Assert.Equal(2, landscape.Length);
             Assert.True(landscape[0].Width > landscape[0].Height);
+
+            f.Form.BeginInvoke(new MethodInvoker(delegate { f.Click("printPeviewMenuItem"); }));
+            System.Func<Form> preview = delegate
+            {
+                foreach (Form form in Application.OpenForms)
+                    if (form is PrintPreviewDialog && form.Visible)
+                        return form;
+                return null;
+            };
+            f.WaitFor(delegate { return preview() != null; });
+            f.Form.BeginInvoke(new MethodInvoker(delegate { preview().Close(); }));
+            f.WaitFor(delegate { return InstrumentFixture.Field<PrintDocument>(f.Form, "printDocument").PrintController is StandardPrintController; });
         }
     }
 
