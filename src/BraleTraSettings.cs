@@ -355,6 +355,14 @@ namespace RaltaLia.Instruments.BraleTra
                 case 2:
                 case 3:
                 case 4:
+                case 9:
+                case 10:
+                case 11:
+                case 12:
+                case 13:
+                case 14:
+                case 15:
+                case 16:
                     switch (scaleType)
                     {
                         case 0:
@@ -364,8 +372,16 @@ namespace RaltaLia.Instruments.BraleTra
                             ((LVComboBoxSetting)this.mSettings[(int)Setting.ScaleSetting]).SetValueFromIndex(scaleIndex);
                             break;
                         case 2:
-                            mSettings.Add(new LVComboBoxSetting(ScaleSettingV._05V, (int)Setting.ScaleSetting, "LKEY_73",
-                              "LKEY_71", "LKEY_73", typeof(ScaleSettingV), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
+                            // An AI input takes the _AI lists; its scale type list tells whether it is a current.
+                            if (input >= 9 && this.mSettings[(int)Setting.ScaleType].Value is ScaleTypeI)
+                                mSettings.Add(new LVComboBoxSetting(ScaleSettingA_AI._01A, (int)Setting.ScaleSetting, "LKEY_73",
+                                  "LKEY_71", "LKEY_73", typeof(ScaleSettingA_AI), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
+                            else if (input >= 9)
+                                mSettings.Add(new LVComboBoxSetting(ScaleSettingV_AI._01V, (int)Setting.ScaleSetting, "LKEY_73",
+                                  "LKEY_71", "LKEY_73", typeof(ScaleSettingV_AI), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
+                            else
+                                mSettings.Add(new LVComboBoxSetting(ScaleSettingV._05V, (int)Setting.ScaleSetting, "LKEY_73",
+                                  "LKEY_71", "LKEY_73", typeof(ScaleSettingV), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
                             ((LVComboBoxSetting)this.mSettings[(int)Setting.ScaleSetting]).SetValueFromIndex(scaleIndex);
                             break;
                     }
@@ -385,34 +401,6 @@ namespace RaltaLia.Instruments.BraleTra
                         case 2:
                             mSettings.Add(new LVComboBoxSetting(ScaleSettingA._001A, (int)Setting.ScaleSetting, "LKEY_73",
                               "LKEY_71", "LKEY_73", typeof(ScaleSettingA), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
-                            ((LVComboBoxSetting)this.mSettings[(int)Setting.ScaleSetting]).SetValueFromIndex(scaleIndex);
-                            break;
-                    }
-                    break;
-                case 9:
-                case 10:
-                case 11:
-                case 12:
-                case 13:
-                case 14:
-                case 15:
-                case 16:
-                    switch (scaleType)
-                    {
-                        case 0:
-                        case 1:
-                            mSettings.Add(new LVComboBoxSetting(ScaleSettingPercent._01, (int)Setting.ScaleSetting, "LKEY_73",
-                               "LKEY_71", "LKEY_73", typeof(ScaleSettingPercent), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
-                            ((LVComboBoxSetting)this.mSettings[(int)Setting.ScaleSetting]).SetValueFromIndex(scaleIndex);
-                            break;
-                        case 2:
-                            // The scale type list of an AI input tells whether it is a current.
-                            if (this.mSettings[(int)Setting.ScaleType].Value is ScaleTypeI)
-                                mSettings.Add(new LVComboBoxSetting(ScaleSettingA_AI._01A, (int)Setting.ScaleSetting, "LKEY_73",
-                                  "LKEY_71", "LKEY_73", typeof(ScaleSettingA_AI), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
-                            else
-                                mSettings.Add(new LVComboBoxSetting(ScaleSettingV_AI._01V, (int)Setting.ScaleSetting, "LKEY_73",
-                                  "LKEY_71", "LKEY_73", typeof(ScaleSettingV_AI), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
                             ((LVComboBoxSetting)this.mSettings[(int)Setting.ScaleSetting]).SetValueFromIndex(scaleIndex);
                             break;
                     }
