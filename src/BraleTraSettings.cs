@@ -338,8 +338,8 @@ namespace RaltaLia.Instruments.BraleTra
 
         /// <summary>
         /// Rebuilds ScaleSetting from the input and the scale type, where 0 and 1 mean the percent
-        /// scales and 2 means the V or A scale (the _AI lists for the AI inputs). The old combo index is reused, so switching from 10
-        /// % (index 6) to volts selects _50V.
+        /// scales and 2 means the V or A scale (the _AI lists for the AI inputs). The old combo index
+        /// is reused, so switching from 10 % (index 6) to volts selects _50V.
         /// </summary>
         public void ResetScaleSetting(int input, int scaleType)
         {
@@ -373,15 +373,15 @@ namespace RaltaLia.Instruments.BraleTra
                             break;
                         case 2:
                             // An AI input takes the _AI lists; its scale type list tells whether it is a current.
-                            if (input >= 9 && this.mSettings[(int)Setting.ScaleType].Value is ScaleTypeI)
-                                mSettings.Add(new LVComboBoxSetting(ScaleSettingA_AI._01A, (int)Setting.ScaleSetting, "LKEY_73",
-                                  "LKEY_71", "LKEY_73", typeof(ScaleSettingA_AI), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
-                            else if (input >= 9)
-                                mSettings.Add(new LVComboBoxSetting(ScaleSettingV_AI._01V, (int)Setting.ScaleSetting, "LKEY_73",
-                                  "LKEY_71", "LKEY_73", typeof(ScaleSettingV_AI), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
-                            else
+                            if (input < 9)
                                 mSettings.Add(new LVComboBoxSetting(ScaleSettingV._05V, (int)Setting.ScaleSetting, "LKEY_73",
                                   "LKEY_71", "LKEY_73", typeof(ScaleSettingV), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
+                            else if (this.mSettings[(int)Setting.ScaleType].Value is ScaleTypeI)
+                                mSettings.Add(new LVComboBoxSetting(ScaleSettingA_AI._01A, (int)Setting.ScaleSetting, "LKEY_73",
+                                  "LKEY_71", "LKEY_73", typeof(ScaleSettingA_AI), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
+                            else
+                                mSettings.Add(new LVComboBoxSetting(ScaleSettingV_AI._01V, (int)Setting.ScaleSetting, "LKEY_73",
+                                  "LKEY_71", "LKEY_73", typeof(ScaleSettingV_AI), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
                             ((LVComboBoxSetting)this.mSettings[(int)Setting.ScaleSetting]).SetValueFromIndex(scaleIndex);
                             break;
                     }
