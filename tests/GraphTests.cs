@@ -65,6 +65,8 @@ namespace BraleTra.Tests
             {
                 LVGraphicPanel panel = G<LVGraphicPanel>("graphicPanel");
                 int x = panel.WestPanelWidth + (int)((harmonic + 0.5f) / 41 * (panel.Width - panel.WestPanelWidth - panel.EastPanelWidth));
+                // The pointer stands where the user clicks: X events arriving during the drag then agree.
+                Cursor.Position = panel.PointToScreen(new Point(x, 50));
                 typeof(LVGraphicPanel).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
                     .Invoke(panel, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, 50, 0) });
             });
