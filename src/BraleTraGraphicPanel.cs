@@ -504,6 +504,8 @@ namespace RaltaLia.Instruments.BraleTra
 			// caller is expected to have translated g so the graph starts at (0,0).
 			g.DrawString (TextLabelyUnits, drawFont, drawBrush, -30F, -25);
 			g.DrawString (TextLabelxUnits, drawFont, drawBrush, graphSize.Width - 75, graphSize.Height + 5);
+			drawBrush.Dispose ();
+			drawFont.Dispose ();
 		}
 
 		/// <summary>
@@ -681,9 +683,10 @@ namespace RaltaLia.Instruments.BraleTra
 			}
 			#endregion
 
-			// The fonts created above are not disposed here; only the pen and the brush are.
 			drawPen.Dispose ();
 			drawBrush.Dispose ();
+			drawFont.Dispose ();
+			headerFont.Dispose ();
 		}
 
 		/// <summary>

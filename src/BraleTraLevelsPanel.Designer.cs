@@ -158,6 +158,9 @@ namespace RaltaLia.Instruments.BraleTra
         /// </summary>
         public void UpdateScale()
         {
+            // A table emptied by Clear holds no levels to reformat.
+            if (Convert.ToString(dataGridViewLevels.Rows[0].Cells["harmonicsLevelsColumn"].Value) == "")
+                return;
             LVModule module = BraleTra.GetApp().Module;
             BraleTraSettings settings = (BraleTraSettings)(module.Settings);
             BraleTraSettings.Input inputSignal = (BraleTraSettings.Input)settings[BraleTraSettings.Setting.Input].Value;

@@ -650,13 +650,14 @@ namespace RaltaLia.Instruments.BraleTra
 
 		protected override void Dispose( bool disposing )
 		{
-			// The graph is disposed even when this is called from the finalizer, since it is not
-			// held in components.
-			if (harmonicGraphic != null)
+			// The graph and the timer are not held in components, so they are disposed here, and
+			// only from Dispose, not from the finalizer.
+			if (disposing && harmonicGraphic != null)
 				harmonicGraphic.Dispose();
 
 			if( disposing )
 			{
+				this.timer.Dispose();
 				if(components != null)
 				{
 					components.Dispose();
@@ -1911,6 +1912,7 @@ namespace RaltaLia.Instruments.BraleTra
 
                 e.HasMorePages = false;
             }
+            schoolNameFont.Dispose();
         }
 
         private void OnBeginPrint(Object sender, PrintEventArgs e)
@@ -1974,6 +1976,10 @@ namespace RaltaLia.Instruments.BraleTra
                     e.HasMorePages=true;
                 }
             }
+            oStringFormat.Dispose();
+            oFontBold.Dispose();
+            oBrush.Dispose();
+            schoolNameFont.Dispose();
         }
 
         private void OnAutoScale()

@@ -34,6 +34,9 @@ namespace BraleTra.Tests
             Assert.Equal("0.6", f.Level(3));
             Assert.Equal("[ V ]", f.Ui(delegate { return f.Form.LevelsPanel.LevelsUnitsText; }));
             Assert.Equal(3.2f, f.Ui(delegate { return InstrumentFixture.Field<LVGraphicBarHistogram>(f.Graph, "histogram").GetBar(1).Value; }), 3);
+            // A scale update after the table is cleared leaves it empty.
+            f.Ui(delegate { f.Form.LevelsPanel.Clear(); f.Form.LevelsPanel.UpdateScale(); });
+            Assert.Equal("", f.Level(1));
         }
 
         [Fact]
