@@ -41,10 +41,10 @@ namespace RaltaLia.Instruments.BraleTra
             switch (name)
             {
                 case "IInstrument":
-                     obj = (BraleTra)LVApp.GetApp(typeof(BraleTra));
+                     obj = LVApp.GetApp(typeof(BraleTra));
                     break;
                 case "IWindowsFormProxy":
-                    Form form = ((LVApp)BraleTra.GetApp()).MainForm;
+                    Form form = BraleTra.GetApp().MainForm;
                     if (form == null)
                         break;
                     obj = new BraleTraFormProxy(form);

@@ -264,7 +264,7 @@ namespace RaltaLia.Instruments.BraleTra
                 case BraleTraSettings.Input.E3:
                 case BraleTraSettings.Input.E4:
                     {
-                        BraleTraSettings.ScaleTypeE scaleType = (BraleTraSettings.ScaleTypeE)(((LVCommonSettings)settings)[2].Value);
+                        BraleTraSettings.ScaleTypeE scaleType = (BraleTraSettings.ScaleTypeE)(settings[BraleTraSettings.Setting.ScaleType].Value);
                         if (scaleType == BraleTraSettings.ScaleTypeE.PercentDC)
                         {
                             dataGridViewLevels.Rows[0].Cells["harmonicsLevelsColumn"].Value = (data[(1 * NBR_HARMONICS_ROWS) + 2]).ToString(levelsFormat);
@@ -304,7 +304,7 @@ namespace RaltaLia.Instruments.BraleTra
                 case BraleTraSettings.Input.I3:
                 case BraleTraSettings.Input.I4:
                     {
-                        BraleTraSettings.ScaleTypeI scaleTypeI = (BraleTraSettings.ScaleTypeI)(((LVCommonSettings)settings)[2].Value);
+                        BraleTraSettings.ScaleTypeI scaleTypeI = (BraleTraSettings.ScaleTypeI)(settings[BraleTraSettings.Setting.ScaleType].Value);
                         if (scaleTypeI == BraleTraSettings.ScaleTypeI.PercentDC)
                         {
                             dataGridViewLevels.Rows[0].Cells["harmonicsLevelsColumn"].Value = (data[(1 * NBR_HARMONICS_ROWS) + 2]).ToString(levelsFormat);
@@ -349,7 +349,7 @@ namespace RaltaLia.Instruments.BraleTra
                 case BraleTraSettings.Input.AI8:
                     if (this.aiTypes[(int)inputSignal - 9] == 0)
                     {
-                        BraleTraSettings.ScaleTypeE scaleType = (BraleTraSettings.ScaleTypeE)(((LVCommonSettings)settings)[2].Value);
+                        BraleTraSettings.ScaleTypeE scaleType = (BraleTraSettings.ScaleTypeE)(settings[BraleTraSettings.Setting.ScaleType].Value);
                         if (scaleType == BraleTraSettings.ScaleTypeE.PercentDC)
                         {
                             dataGridViewLevels.Rows[0].Cells["harmonicsLevelsColumn"].Value = (data[(1 * NBR_HARMONICS_ROWS) + 2]).ToString(levelsFormat);
@@ -388,7 +388,7 @@ namespace RaltaLia.Instruments.BraleTra
                     }
                     else if (this.aiTypes[(int)inputSignal - 9] == 1)
                     {
-                        BraleTraSettings.ScaleTypeI scaleTypeI = (BraleTraSettings.ScaleTypeI)(((LVCommonSettings)settings)[2].Value);
+                        BraleTraSettings.ScaleTypeI scaleTypeI = (BraleTraSettings.ScaleTypeI)(settings[BraleTraSettings.Setting.ScaleType].Value);
                         if (scaleTypeI == BraleTraSettings.ScaleTypeI.PercentDC)
                         {
                             dataGridViewLevels.Rows[0].Cells["harmonicsLevelsColumn"].Value = (data[(1 * NBR_HARMONICS_ROWS) + 2]).ToString(levelsFormat);
@@ -514,7 +514,7 @@ namespace RaltaLia.Instruments.BraleTra
 
         private void OnVisibleChanged(object sender, EventArgs e)
         {
-            BraleTraModule module = (BraleTraModule)BraleTra.GetApp().Module;
+            BraleTraModule module = BraleTra.GetApp().Module;
 
             if(module == null)
                 return;

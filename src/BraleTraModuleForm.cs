@@ -74,7 +74,7 @@ namespace RaltaLia.Instruments.BraleTra
             // Required for Windows Form Designer support
             //
             InitializeComponent();
-            ((Hashtable)LVLanguage.LanguagePropertyProviderHashtable).Add(this, this.languageProvider);
+            LVLanguage.LanguagePropertyProviderHashtable.Add(this, this.languageProvider);
 
             this.mainMenu.EnableItemEvents();
             base.Initialize();
@@ -433,40 +433,40 @@ namespace RaltaLia.Instruments.BraleTra
             // Color settings
             try
             { 
-                LVThreadSafe.SetPropertyFromResKey((Control)this.colorsPanel, resClass, "LKEY_23", "Text");
-                LVThreadSafe.SetPropertyFromResKey((Control)this.colorsPanel, resClass, "LKEY_23", "TabText");
+                LVThreadSafe.SetPropertyFromResKey(this.colorsPanel, resClass, "LKEY_23", "Text");
+                LVThreadSafe.SetPropertyFromResKey(this.colorsPanel, resClass, "LKEY_23", "TabText");
             }
             catch (Exception){}
 
             //graphic
             try
             { 
-                LVThreadSafe.SetPropertyFromResKey((Control)this.harmonicGraphic, resClass, "LKEY_121", "TextLabelFrequency");
-                LVThreadSafe.SetPropertyFromResKey((Control)this.harmonicGraphic, resClass, "LKEY_122", "TextLabelHarmonic");
-                LVThreadSafe.SetPropertyFromResKey((Control)this.harmonicGraphic, resClass, "LKEY_124", "TextLabelxUnits");
-                LVThreadSafe.SetPropertyFromResKey((Control)this.harmonicGraphic, resClass, "LKEY_126", "TextLabelDataCur1");
-                LVThreadSafe.SetPropertyFromResKey((Control)this.harmonicGraphic, resClass, "LKEY_127", "TextLabelDataCur2");
+                LVThreadSafe.SetPropertyFromResKey(this.harmonicGraphic, resClass, "LKEY_121", "TextLabelFrequency");
+                LVThreadSafe.SetPropertyFromResKey(this.harmonicGraphic, resClass, "LKEY_122", "TextLabelHarmonic");
+                LVThreadSafe.SetPropertyFromResKey(this.harmonicGraphic, resClass, "LKEY_124", "TextLabelxUnits");
+                LVThreadSafe.SetPropertyFromResKey(this.harmonicGraphic, resClass, "LKEY_126", "TextLabelDataCur1");
+                LVThreadSafe.SetPropertyFromResKey(this.harmonicGraphic, resClass, "LKEY_127", "TextLabelDataCur2");
 
-                LVThreadSafe.SetPropertyFromResKey((Control)this.harmonicGraphic, resClass, "LKEY_126", "TextLabelCtrlCur1");
-                LVThreadSafe.SetPropertyFromResKey((Control)this.harmonicGraphic, resClass, "LKEY_127", "TextLabelCtrlCur2");
+                LVThreadSafe.SetPropertyFromResKey(this.harmonicGraphic, resClass, "LKEY_126", "TextLabelCtrlCur1");
+                LVThreadSafe.SetPropertyFromResKey(this.harmonicGraphic, resClass, "LKEY_127", "TextLabelCtrlCur2");
 
-                LVThreadSafe.SetPropertyFromResKey((Control)this.harmonicGraphic, resClass, "LKEY_100", "FirstNumberFormat");
+                LVThreadSafe.SetPropertyFromResKey(this.harmonicGraphic, resClass, "LKEY_100", "FirstNumberFormat");
                 // The level axis label depends on the current units. Units other than "%", "V" or
                 // "A" keep their previous labels.
                 if (this.harmonicGraphic.Units == "%")
                 {
-                    LVThreadSafe.SetPropertyFromResKey((Control)this.harmonicGraphic, resClass, "LKEY_125", "TextLabelLevel");
-                    LVThreadSafe.SetPropertyFromResKey((Control)this.harmonicGraphic, resClass, "LKEY_125", "TextLabelyUnits");
+                    LVThreadSafe.SetPropertyFromResKey(this.harmonicGraphic, resClass, "LKEY_125", "TextLabelLevel");
+                    LVThreadSafe.SetPropertyFromResKey(this.harmonicGraphic, resClass, "LKEY_125", "TextLabelyUnits");
                 }
                 else if (this.harmonicGraphic.Units == "V")
                 {
-                    LVThreadSafe.SetPropertyFromResKey((Control)this.harmonicGraphic, resClass, "LKEY_128", "TextLabelLevel");
-                    LVThreadSafe.SetPropertyFromResKey((Control)this.harmonicGraphic, resClass, "LKEY_128", "TextLabelyUnits");
+                    LVThreadSafe.SetPropertyFromResKey(this.harmonicGraphic, resClass, "LKEY_128", "TextLabelLevel");
+                    LVThreadSafe.SetPropertyFromResKey(this.harmonicGraphic, resClass, "LKEY_128", "TextLabelyUnits");
                 }
                 else if (this.harmonicGraphic.Units == "A")
                 {
-                    LVThreadSafe.SetPropertyFromResKey((Control)this.harmonicGraphic, resClass, "LKEY_129", "TextLabelLevel");
-                    LVThreadSafe.SetPropertyFromResKey((Control)this.harmonicGraphic, resClass, "LKEY_129", "TextLabelyUnits");
+                    LVThreadSafe.SetPropertyFromResKey(this.harmonicGraphic, resClass, "LKEY_129", "TextLabelLevel");
+                    LVThreadSafe.SetPropertyFromResKey(this.harmonicGraphic, resClass, "LKEY_129", "TextLabelyUnits");
                 }
                 this.harmonicGraphic.Refresh();
             }
@@ -1086,11 +1086,11 @@ namespace RaltaLia.Instruments.BraleTra
             this.colorsPanel = new BraleTraColorSettingsPanel();
 
             this.languageProvider.SetTranslationID(this.settingsPanel, "LKEY_22");
-            LVThreadSafe.SetPropertyFromResKey((Control)this.settingsPanel, resClass, "LKEY_22", "Text");
+            LVThreadSafe.SetPropertyFromResKey(this.settingsPanel, resClass, "LKEY_22", "Text");
             this.languageProvider.SetTranslationID(this.colorsPanel, "LKEY_23");
-            LVThreadSafe.SetPropertyFromResKey((Control)this.colorsPanel, resClass, "LKEY_23", "Text");
+            LVThreadSafe.SetPropertyFromResKey(this.colorsPanel, resClass, "LKEY_23", "Text");
             this.languageProvider.SetTranslationID(this.levelsPanel, "LKEY_98");
-            LVThreadSafe.SetPropertyFromResKey((Control)this.levelsPanel, resClass, "LKEY_98", "Text");
+            LVThreadSafe.SetPropertyFromResKey(this.levelsPanel, resClass, "LKEY_98", "Text");
 
             // Workaround since when dragged with a mouse, new window gets docked inside themSelves
             this.levelsPanel.DockAreas = DockAreas.Float | DockAreas.DockLeft | DockAreas.DockRight | DockAreas.DockTop | DockAreas.DockBottom;
@@ -1163,12 +1163,12 @@ namespace RaltaLia.Instruments.BraleTra
             // Each handler is removed before it is added, so repeated calls through
             // ResetSettingsHandlers leave exactly one subscription per setting.
             s[BraleTraSettings.Setting.Input].SettingChanged -= new EventHandler(this.OnSettingChanged);
-            ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleSetting].SettingChanged -= new EventHandler(this.OnSettingChanged);
-            ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleType].SettingChanged -= new EventHandler(this.OnSettingChanged);
+            s[(int)BraleTraSettings.Setting.ScaleSetting].SettingChanged -= new EventHandler(this.OnSettingChanged);
+            s[(int)BraleTraSettings.Setting.ScaleType].SettingChanged -= new EventHandler(this.OnSettingChanged);
 
             s[BraleTraSettings.Setting.Input].SettingChanged += new EventHandler(this.OnSettingChanged);
-            ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleSetting].SettingChanged += new EventHandler(this.OnSettingChanged);
-            ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleType].SettingChanged += new EventHandler(this.OnSettingChanged);
+            s[(int)BraleTraSettings.Setting.ScaleSetting].SettingChanged += new EventHandler(this.OnSettingChanged);
+            s[(int)BraleTraSettings.Setting.ScaleType].SettingChanged += new EventHandler(this.OnSettingChanged);
         }
 
         /// <summary>
@@ -1241,7 +1241,7 @@ namespace RaltaLia.Instruments.BraleTra
                     break;
 
                 case (int)BraleTraSettings.Setting.ScaleType:
-                    scaleI = (Int32)((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleType].Value;
+                    scaleI = (Int32)s[(int)BraleTraSettings.Setting.ScaleType].Value;
                     // The scale type is compared against the ScaleTypeE.V value, not the ScaleTypeI
                     // value, so the two enums must share that numeric value. With the unit scale
                     // polling slows to 2 s; otherwise it returns to 100 ms.
@@ -1988,11 +1988,11 @@ namespace RaltaLia.Instruments.BraleTra
             BraleTraModule m = (BraleTraModule)LVApp.GetApp().Module;
             BraleTraSettings s = (BraleTraSettings)m.Settings;
             //
-            Int32 scale = (Int32)((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleType].Value;
+            Int32 scale = (Int32)s[(int)BraleTraSettings.Setting.ScaleType].Value;
             BraleTraSettings.Input input = (BraleTraSettings.Input)s[(int)BraleTraSettings.Setting.Input].Value;
 
             // Get the type of values stored in the scale settings
-            Type typeOfSetting = ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleSetting].Value.GetType();
+            Type typeOfSetting = s[(int)BraleTraSettings.Setting.ScaleSetting].Value.GetType();
             
             // Determine which scale to use
             if (scale == (int)BraleTraSettings.ScaleTypeE.V)
@@ -2028,7 +2028,7 @@ namespace RaltaLia.Instruments.BraleTra
                     {
                         if (maxHarmonic < ((int)itemsInEnum.GetValue(i)))
                         {
-                            ((LVCommonSettings)s)[(int)BraleTraSettings.Setting.ScaleSetting].Value = itemsInEnum.GetValue(i);
+                            s[(int)BraleTraSettings.Setting.ScaleSetting].Value = itemsInEnum.GetValue(i);
                             return;
                         }
                     }						

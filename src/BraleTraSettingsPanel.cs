@@ -38,7 +38,7 @@ namespace RaltaLia.Instruments.BraleTra
             // would call Hashtable.Add with the same key and throw.
             this.propertyGrid.ToolbarVisible = false;
 
-            ((Hashtable)LVLanguage.LanguagePropertyProviderHashtable).Add(this, this.languageProvider);
+            LVLanguage.LanguagePropertyProviderHashtable.Add(this, this.languageProvider);
 
             SetLanguage(System.Threading.Thread.CurrentThread.CurrentUICulture.Name);
 
@@ -95,23 +95,23 @@ namespace RaltaLia.Instruments.BraleTra
             BraleTraModule module = BraleTra.GetApp().Module;
             BraleTraSettings settings = (BraleTraSettings)module.Settings;
 
-            LVSetting setting = (LVSetting)settings[BraleTraSettings.Setting.Input];
+            LVSetting setting = settings[BraleTraSettings.Setting.Input];
             setting.SettingChanged -= OnSettingsChanged;
             setting.SettingChanged += OnSettingsChanged;
 
-            setting = (LVSetting)settings[BraleTraSettings.Setting.ScaleType];
+            setting = settings[BraleTraSettings.Setting.ScaleType];
             setting.SettingChanged -= OnSettingsChanged;
             setting.SettingChanged += OnSettingsChanged;
 
-            setting = (LVSetting)settings[BraleTraSettings.Setting.FundFreqType];
+            setting = settings[BraleTraSettings.Setting.FundFreqType];
             setting.SettingChanged -= OnSettingsChanged;
             setting.SettingChanged += OnSettingsChanged;
 
-            setting = (LVSetting)settings[BraleTraSettings.Setting.FundFreqValue];
+            setting = settings[BraleTraSettings.Setting.FundFreqValue];
             setting.SettingChanged -= OnSettingsChanged;
             setting.SettingChanged += OnSettingsChanged;
 
-            setting = (LVSetting)settings[BraleTraSettings.Setting.ScaleSetting];
+            setting = settings[BraleTraSettings.Setting.ScaleSetting];
             setting.SettingChanged -= OnSettingsChanged;
             setting.SettingChanged += OnSettingsChanged;
         }
