@@ -531,9 +531,9 @@ namespace RaltaLia.Instruments.BraleTra
 			System.Drawing.Font headerFont = new System.Drawing.Font ("Microsoft Sans Serif", 12, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
 			BraleTraModule m = BraleTra.GetApp ().Module;
 
-			// Summary lines sit 200 px right, on rows 0.5 to 3.5. Settings index 3 is read as a
-			// frequency in Hz and printed with two decimals.
-			g.DrawString (Strings.LKEY_74 + " : " + Convert.ToDouble (m.Settings[3].Value).ToString ("N2") + " Hz", drawFont, drawBrush, X_BaseTxt + 200, Y_BaseTxt + (0.5F * Y_Space));
+			// Summary lines sit 200 px right, on rows 0.5 to 3.5. The fundamental frequency is
+			// printed in Hz with two decimals.
+			g.DrawString (Strings.LKEY_74 + " : " + Convert.ToDouble (m.Settings[(int)BraleTraSettings.Setting.FundFreqValue].Value).ToString ("N2") + " Hz", drawFont, drawBrush, X_BaseTxt + 200, Y_BaseTxt + (0.5F * Y_Space));
 			// Row 0 of each grid is read here. If a grid is empty or a cell will not convert, both
 			// lines fall back to 0.0 together.
 			try
@@ -546,8 +546,8 @@ namespace RaltaLia.Instruments.BraleTra
 				g.DrawString (Strings.LKEY_120 + " : 0.0 %", drawFont, drawBrush, X_BaseTxt + 200, Y_BaseTxt + (1.5F * Y_Space));
 				g.DrawString (Strings.LKEY_100 + " : 0.0", drawFont, drawBrush, X_BaseTxt + 200, Y_BaseTxt + (2.5F * Y_Space));
 			}
-			// Prints settings index 0 as text on the fourth summary row.
-			g.DrawString (Strings.LKEY_40 + " : " + m.Settings[0].Value.ToString (), drawFont, drawBrush, X_BaseTxt + 200, Y_BaseTxt + (3.5F * Y_Space));
+			// Prints the input as text on the fourth summary row.
+			g.DrawString (Strings.LKEY_40 + " : " + m.Settings[(int)BraleTraSettings.Setting.Input].Value.ToString (), drawFont, drawBrush, X_BaseTxt + 200, Y_BaseTxt + (3.5F * Y_Space));
 
 			#region draw table
 			// The table has four blocks of ten harmonics each, covering harmonics 1 to 40. Row 0
@@ -736,7 +736,7 @@ namespace RaltaLia.Instruments.BraleTra
 
 		/// <summary>
 		/// Fills the bars from a flat buffer holding three blocks of 43 values. The scale picks the
-		/// block: value 0 reads from offset 43, Percent1F from offset 86, and any other scale from
+		/// block: PercentDC reads from offset 43, Percent1F from offset 86, and any other scale from
 		/// offset 0. For example, bar 2 under Percent1F reads data[88].
 		/// </summary>
 		public void UpdateData (float[] data)
@@ -759,7 +759,7 @@ namespace RaltaLia.Instruments.BraleTra
 					case BraleTraSettings.Input.E3:
 					case BraleTraSettings.Input.E4:
 						BraleTraSettings.ScaleTypeE scaleE = (BraleTraSettings.ScaleTypeE)s[(int)BraleTraSettings.Setting.ScaleType].Value;
-						if ((int)scaleE == 0)
+						if (scaleE == BraleTraSettings.ScaleTypeE.PercentDC)
 						{
 							lvl = data[i + 43];
 						}
@@ -777,7 +777,7 @@ namespace RaltaLia.Instruments.BraleTra
 					case BraleTraSettings.Input.I3:
 					case BraleTraSettings.Input.I4:
 						BraleTraSettings.ScaleTypeI scaleI = (BraleTraSettings.ScaleTypeI)s[(int)BraleTraSettings.Setting.ScaleType].Value;
-						if ((int)scaleI == 0)
+						if (scaleI == BraleTraSettings.ScaleTypeI.PercentDC)
 						{
 							lvl = data[i + 43];
 						}
@@ -798,12 +798,11 @@ namespace RaltaLia.Instruments.BraleTra
 					case BraleTraSettings.Input.AI6:
 					case BraleTraSettings.Input.AI7:
 					case BraleTraSettings.Input.AI8:
-						// Input values 9 to 16 are AI1 to AI8, so input - 9 gives index 0 to 7 in
-						// aiTypes.
-						if (aiTypes[(int)input - 9] == 0)
+						// input - AI1 gives index 0 to 7 in aiTypes.
+						if (aiTypes[input - BraleTraSettings.Input.AI1] == 0)
 						{
 							BraleTraSettings.ScaleTypeE aiscaleE = (BraleTraSettings.ScaleTypeE)s[(int)BraleTraSettings.Setting.ScaleType].Value;
-							if ((int)aiscaleE == 0)
+							if (aiscaleE == BraleTraSettings.ScaleTypeE.PercentDC)
 							{
 								lvl = data[i + 43];
 							}
@@ -816,10 +815,10 @@ namespace RaltaLia.Instruments.BraleTra
 								lvl = data[i];
 							}
 						}
-						else if (aiTypes[(int)input - 9] == 1)
+						else if (aiTypes[input - BraleTraSettings.Input.AI1] == 1)
 						{
 							BraleTraSettings.ScaleTypeI aiscaleI = (BraleTraSettings.ScaleTypeI)s[(int)BraleTraSettings.Setting.ScaleType].Value;
-							if ((int)aiscaleI == 0)
+							if (aiscaleI == BraleTraSettings.ScaleTypeI.PercentDC)
 							{
 								lvl = data[i + 43];
 							}
@@ -862,18 +861,18 @@ namespace RaltaLia.Instruments.BraleTra
 		public string GetUnits ()
 		{
 			BraleTraModule m = BraleTra.GetApp ().Module;
-			// The type of the Scale value (settings index 2) tells whether the current input uses
-			// voltage or current scales.
-			if (m.Settings[2].Value.GetType () == typeof (BraleTraSettings.ScaleTypeE))
+			// The type of the scale type value tells whether the current input uses voltage or
+			// current scales.
+			if (m.Settings[(int)BraleTraSettings.Setting.ScaleType].Value.GetType () == typeof (BraleTraSettings.ScaleTypeE))
 			{
-				if ((BraleTraSettings.ScaleTypeE)m.Settings[2].Value == BraleTraSettings.ScaleTypeE.V)
+				if ((BraleTraSettings.ScaleTypeE)m.Settings[(int)BraleTraSettings.Setting.ScaleType].Value == BraleTraSettings.ScaleTypeE.V)
 					return Strings.LKEY_43;
 				else
 					return "%";
 			}
 			else
 			{
-				if ((BraleTraSettings.ScaleTypeI)m.Settings[2].Value == BraleTraSettings.ScaleTypeI.A)
+				if ((BraleTraSettings.ScaleTypeI)m.Settings[(int)BraleTraSettings.Setting.ScaleType].Value == BraleTraSettings.ScaleTypeI.A)
 					return Strings.LKEY_58;
 				else
 					return "%";
@@ -988,8 +987,8 @@ namespace RaltaLia.Instruments.BraleTra
 					}
 
 					//set Y axis max labels and units depending on the input in IM
-					if ((Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value >= 1 &&
-						(Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value <= 4) //E1, E2, E3, E4
+					if ((Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value >= (int)BraleTraSettings.Input.E1 &&
+						(Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value <= (int)BraleTraSettings.Input.E4)
 					{
 						if ((BraleTraSettings.ScaleTypeE)module.Settings[(int)BraleTraSettings.Setting.ScaleType].Value != BraleTraSettings.ScaleTypeE.V)
 						{
@@ -1005,9 +1004,8 @@ namespace RaltaLia.Instruments.BraleTra
 						}
 						SetHistogram (false);
 					}
-					// Input values 5 to 8 are I1 to I4.
-					if ((Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value >= 5 &&
-						(Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value <= 8) //I1, I2, I3, I4
+					if ((Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value >= (int)BraleTraSettings.Input.I1 &&
+						(Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value <= (int)BraleTraSettings.Input.I4)
 					{
 						if ((BraleTraSettings.ScaleTypeI)module.Settings[(int)BraleTraSettings.Setting.ScaleType].Value != BraleTraSettings.ScaleTypeI.A)
 						{
@@ -1036,11 +1034,11 @@ namespace RaltaLia.Instruments.BraleTra
 						}
 						SetHistogram (false);
 					}
-					if ((Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value >= 9 &&
-						(Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value <= 16) //AI1-8
+					if ((Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value >= (int)BraleTraSettings.Input.AI1 &&
+						(Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value <= (int)BraleTraSettings.Input.AI8)
 					{
 						int aioIndex = (Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value;
-						if (aiTypes[aioIndex - 9] == 0)
+						if (aiTypes[aioIndex - (int)BraleTraSettings.Input.AI1] == 0)
 						{
 							if ((BraleTraSettings.ScaleTypeE)module.Settings[(int)BraleTraSettings.Setting.ScaleType].Value != BraleTraSettings.ScaleTypeE.V)
 							{
@@ -1055,7 +1053,7 @@ namespace RaltaLia.Instruments.BraleTra
 								units = "V";
 							}
 						}
-						else if (aiTypes[aioIndex - 9] == 1)
+						else if (aiTypes[aioIndex - (int)BraleTraSettings.Input.AI1] == 1)
 						{
 							if ((BraleTraSettings.ScaleTypeI)module.Settings[(int)BraleTraSettings.Setting.ScaleType].Value != BraleTraSettings.ScaleTypeI.A)
 							{
@@ -1072,9 +1070,9 @@ namespace RaltaLia.Instruments.BraleTra
 						}
 						SetHistogram (false);
 					}
-					// Input 0 clears all bars, which leaves the histogram empty until the
+					// Input None clears all bars, which leaves the histogram empty until the
 					// harmonics are rebuilt.
-					if ((Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value == 0)
+					if ((Int32)module.Settings[(int)BraleTraSettings.Setting.Input].Value == (int)BraleTraSettings.Input.None)
 					{
 						SetHistogram (true);
 					}

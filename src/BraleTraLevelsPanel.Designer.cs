@@ -347,7 +347,7 @@ namespace RaltaLia.Instruments.BraleTra
                 case BraleTraSettings.Input.AI6:
                 case BraleTraSettings.Input.AI7:
                 case BraleTraSettings.Input.AI8:
-                    if (this.aiTypes[(int)inputSignal - 9] == 0)
+                    if (this.aiTypes[inputSignal - BraleTraSettings.Input.AI1] == 0)
                     {
                         BraleTraSettings.ScaleTypeE scaleType = (BraleTraSettings.ScaleTypeE)(settings[BraleTraSettings.Setting.ScaleType].Value);
                         if (scaleType == BraleTraSettings.ScaleTypeE.PercentDC)
@@ -386,7 +386,7 @@ namespace RaltaLia.Instruments.BraleTra
 
                         
                     }
-                    else if (this.aiTypes[(int)inputSignal - 9] == 1)
+                    else if (this.aiTypes[inputSignal - BraleTraSettings.Input.AI1] == 1)
                     {
                         BraleTraSettings.ScaleTypeI scaleTypeI = (BraleTraSettings.ScaleTypeI)(settings[BraleTraSettings.Setting.ScaleType].Value);
                         if (scaleTypeI == BraleTraSettings.ScaleTypeI.PercentDC)

@@ -311,24 +311,24 @@ namespace RaltaLia.Instruments.BraleTra
         {
             int scaleTypeIndex = ((LVComboBoxSetting)this.mSettings[(int)Setting.ScaleType]).GetIndexFromValue(this.mSettings[(int)Setting.ScaleType].Value);
             // The index is read before the entry is removed, because the old setting holds the
-            // only copy of the selection. For input 0 or any AI channel, no replacement is added.
+            // only copy of the selection. For input None or any AI channel, no replacement is added.
             mSettings.Remove((LVComboBoxSetting)this.mSettings[(int)Setting.ScaleType]);
             switch (input)
             {
-                case 0:
+                case (int)Input.None:
                     break;
-                case 1:
-                case 2:
-                case 3:
-                case 4:
+                case (int)Input.E1:
+                case (int)Input.E2:
+                case (int)Input.E3:
+                case (int)Input.E4:
                     mSettings.Add(new LVComboBoxSetting(ScaleTypeE.Percent1F, (int)Setting.ScaleType, "LKEY_72",
                        "LKEY_71", "LKEY_72", typeof(ScaleTypeE), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
                     ((LVComboBoxSetting)this.mSettings[(int)Setting.ScaleType]).SetValueFromIndex(scaleTypeIndex);
                     break;
-                case 5:
-                case 6:
-                case 7:
-                case 8:
+                case (int)Input.I1:
+                case (int)Input.I2:
+                case (int)Input.I3:
+                case (int)Input.I4:
                     mSettings.Add(new LVComboBoxSetting(ScaleTypeI.Percent1F, (int)Setting.ScaleType, "LKEY_72",
                       "LKEY_71", "LKEY_72", typeof(ScaleTypeI), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
                     ((LVComboBoxSetting)this.mSettings[(int)Setting.ScaleType]).SetValueFromIndex(scaleTypeIndex);
@@ -349,20 +349,20 @@ namespace RaltaLia.Instruments.BraleTra
             mSettings.Remove((LVComboBoxSetting)this.mSettings[(int)Setting.ScaleSetting]);
             switch (input)
             {
-                case 0:
+                case (int)Input.None:
                     break;
-                case 1:
-                case 2:
-                case 3:
-                case 4:
-                case 9:
-                case 10:
-                case 11:
-                case 12:
-                case 13:
-                case 14:
-                case 15:
-                case 16:
+                case (int)Input.E1:
+                case (int)Input.E2:
+                case (int)Input.E3:
+                case (int)Input.E4:
+                case (int)Input.AI1:
+                case (int)Input.AI2:
+                case (int)Input.AI3:
+                case (int)Input.AI4:
+                case (int)Input.AI5:
+                case (int)Input.AI6:
+                case (int)Input.AI7:
+                case (int)Input.AI8:
                     switch (scaleType)
                     {
                         case 0:
@@ -373,7 +373,7 @@ namespace RaltaLia.Instruments.BraleTra
                             break;
                         case 2:
                             // An AI input takes the _AI lists; its scale type list tells whether it is a current.
-                            if (input < 9)
+                            if (input < (int)Input.AI1)
                                 mSettings.Add(new LVComboBoxSetting(ScaleSettingV._05V, (int)Setting.ScaleSetting, "LKEY_73",
                                   "LKEY_71", "LKEY_73", typeof(ScaleSettingV), new LVSettingCategory[] { new LVSettingCategory("Harmonic") }, null, null));
                             else if (this.mSettings[(int)Setting.ScaleType].Value is ScaleTypeI)
@@ -386,10 +386,10 @@ namespace RaltaLia.Instruments.BraleTra
                             break;
                     }
                     break;
-                case 5:
-                case 6:
-                case 7:
-                case 8:
+                case (int)Input.I1:
+                case (int)Input.I2:
+                case (int)Input.I3:
+                case (int)Input.I4:
                     switch (scaleType)
                     {
                         case 0:

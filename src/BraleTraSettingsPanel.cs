@@ -177,13 +177,13 @@ namespace RaltaLia.Instruments.BraleTra
             BraleTraSettings settings = (BraleTraSettings)module.Settings;
             switch (input)
             {
-                case 0:
+                case (int)BraleTraSettings.Input.None:
                     ActivateSettingsInput((PropertyBag)propertyGrid.SelectedObject);
                     break;
-                case 1:
-                case 2:
-                case 3:
-                case 4:
+                case (int)BraleTraSettings.Input.E1:
+                case (int)BraleTraSettings.Input.E2:
+                case (int)BraleTraSettings.Input.E3:
+                case (int)BraleTraSettings.Input.E4:
                     settings.ResetScaleType(input);
                     // The grid has to be rebuilt before the value is written back. The old
                     // PropertyBag still points to the removed setting.
@@ -192,10 +192,10 @@ namespace RaltaLia.Instruments.BraleTra
                     BraleTraSettings.ScaleTypeE sTypeE = (BraleTraSettings.ScaleTypeE)settings[BraleTraSettings.Setting.ScaleType].Value;
                     settings[BraleTraSettings.Setting.ScaleType].Value = sTypeE;
                     break;
-                case 5:
-                case 6:
-                case 7:
-                case 8:
+                case (int)BraleTraSettings.Input.I1:
+                case (int)BraleTraSettings.Input.I2:
+                case (int)BraleTraSettings.Input.I3:
+                case (int)BraleTraSettings.Input.I4:
                     settings.ResetScaleType(input);
                     RecreateSettingsModulePanel();
 
