@@ -26,8 +26,7 @@ namespace RaltaLia.Instruments.BraleTra
 		#region internal variables
 
 		/// <summary>
-		/// Used both as the grid's division count and as the number of harmonic rows per column
-		/// block in the printed table, so changing it moves the printed layout too.
+		/// Number of level divisions of the grid.
 		/// </summary>
 		public const int NBR_VERTICAL_DIVISIONS = 10;
 
@@ -552,14 +551,13 @@ namespace RaltaLia.Instruments.BraleTra
 			#region draw table
 			// The table has four blocks of ten harmonics each, covering harmonics 1 to 40. Row 0
 			// of the levels grid is printed above the table, not inside it.
-			int nbr_vert_div = NBR_VERTICAL_DIVISIONS;
 			//draw horizontal line
 			g.DrawLine (drawPen, X_Start, Y_Start + (5 * Y_Step), X_Start + (5 * X_Space), Y_Start + (5 * Y_Step));
 			g.DrawLine (drawPen, X_Start, Y_Start + (6 * Y_Step), X_Start + (5 * X_Space), Y_Start + (6 * Y_Step));
 			g.DrawLine (drawPen, X_Start, Y_Start + (7 * Y_Step), X_Start + (5 * X_Space), Y_Start + (7 * Y_Step));
 			g.DrawLine (drawPen, X_Start, Y_Start + (8 * Y_Step), X_Start + (5 * X_Space), Y_Start + (8 * Y_Step));
 			g.DrawLine (drawPen, X_Start, Y_Start + (9 * Y_Step), X_Start + (5 * X_Space), Y_Start + (9 * Y_Step));
-			g.DrawLine (drawPen, X_Start, Y_Start + (nbr_vert_div * Y_Step), X_Start + (5 * X_Space), Y_Start + (nbr_vert_div * Y_Step));
+			g.DrawLine (drawPen, X_Start, Y_Start + (10 * Y_Step), X_Start + (5 * X_Space), Y_Start + (10 * Y_Step));
 			g.DrawLine (drawPen, X_Start, Y_Start + (11 * Y_Step), X_Start + (5 * X_Space), Y_Start + (11 * Y_Step));
 			g.DrawLine (drawPen, X_Start, Y_Start + (12 * Y_Step), X_Start + (5 * X_Space), Y_Start + (12 * Y_Step));
 			g.DrawLine (drawPen, X_Start, Y_Start + (13 * Y_Step), X_Start + (5 * X_Space), Y_Start + (13 * Y_Step));
@@ -575,7 +573,7 @@ namespace RaltaLia.Instruments.BraleTra
 			g.DrawLine (drawPen, X_Start + (6 * X_Space), Y_Start + (7 * Y_Step), X_Start + (11 * X_Space), Y_Start + (7 * Y_Step));
 			g.DrawLine (drawPen, X_Start + (6 * X_Space), Y_Start + (8 * Y_Step), X_Start + (11 * X_Space), Y_Start + (8 * Y_Step));
 			g.DrawLine (drawPen, X_Start + (6 * X_Space), Y_Start + (9 * Y_Step), X_Start + (11 * X_Space), Y_Start + (9 * Y_Step));
-			g.DrawLine (drawPen, X_Start + (6 * X_Space), Y_Start + (nbr_vert_div * Y_Step), X_Start + (11 * X_Space), Y_Start + (nbr_vert_div * Y_Step));
+			g.DrawLine (drawPen, X_Start + (6 * X_Space), Y_Start + (10 * Y_Step), X_Start + (11 * X_Space), Y_Start + (10 * Y_Step));
 			g.DrawLine (drawPen, X_Start + (6 * X_Space), Y_Start + (11 * Y_Step), X_Start + (11 * X_Space), Y_Start + (11 * Y_Step));
 			g.DrawLine (drawPen, X_Start + (6 * X_Space), Y_Start + (12 * Y_Step), X_Start + (11 * X_Space), Y_Start + (12 * Y_Step));
 			g.DrawLine (drawPen, X_Start + (6 * X_Space), Y_Start + (13 * Y_Step), X_Start + (11 * X_Space), Y_Start + (13 * Y_Step));
@@ -590,7 +588,7 @@ namespace RaltaLia.Instruments.BraleTra
 			g.DrawLine (drawPen, X_Start + (12 * X_Space), Y_Start + (7 * Y_Step), X_Start + (17 * X_Space), Y_Start + (7 * Y_Step));
 			g.DrawLine (drawPen, X_Start + (12 * X_Space), Y_Start + (8 * Y_Step), X_Start + (17 * X_Space), Y_Start + (8 * Y_Step));
 			g.DrawLine (drawPen, X_Start + (12 * X_Space), Y_Start + (9 * Y_Step), X_Start + (17 * X_Space), Y_Start + (9 * Y_Step));
-			g.DrawLine (drawPen, X_Start + (12 * X_Space), Y_Start + (nbr_vert_div * Y_Step), X_Start + (17 * X_Space), Y_Start + (nbr_vert_div * Y_Step));
+			g.DrawLine (drawPen, X_Start + (12 * X_Space), Y_Start + (10 * Y_Step), X_Start + (17 * X_Space), Y_Start + (10 * Y_Step));
 			g.DrawLine (drawPen, X_Start + (12 * X_Space), Y_Start + (11 * Y_Step), X_Start + (17 * X_Space), Y_Start + (11 * Y_Step));
 			g.DrawLine (drawPen, X_Start + (12 * X_Space), Y_Start + (12 * Y_Step), X_Start + (17 * X_Space), Y_Start + (12 * Y_Step));
 			g.DrawLine (drawPen, X_Start + (12 * X_Space), Y_Start + (13 * Y_Step), X_Start + (17 * X_Space), Y_Start + (13 * Y_Step));
@@ -605,7 +603,7 @@ namespace RaltaLia.Instruments.BraleTra
 			g.DrawLine (drawPen, X_Start + (18 * X_Space), Y_Start + (7 * Y_Step), X_Start + (23 * X_Space), Y_Start + (7 * Y_Step));
 			g.DrawLine (drawPen, X_Start + (18 * X_Space), Y_Start + (8 * Y_Step), X_Start + (23 * X_Space), Y_Start + (8 * Y_Step));
 			g.DrawLine (drawPen, X_Start + (18 * X_Space), Y_Start + (9 * Y_Step), X_Start + (23 * X_Space), Y_Start + (9 * Y_Step));
-			g.DrawLine (drawPen, X_Start + (18 * X_Space), Y_Start + (nbr_vert_div * Y_Step), X_Start + (23 * X_Space), Y_Start + (nbr_vert_div * Y_Step));
+			g.DrawLine (drawPen, X_Start + (18 * X_Space), Y_Start + (10 * Y_Step), X_Start + (23 * X_Space), Y_Start + (10 * Y_Step));
 			g.DrawLine (drawPen, X_Start + (18 * X_Space), Y_Start + (11 * Y_Step), X_Start + (23 * X_Space), Y_Start + (11 * Y_Step));
 			g.DrawLine (drawPen, X_Start + (18 * X_Space), Y_Start + (12 * Y_Step), X_Start + (23 * X_Space), Y_Start + (12 * Y_Step));
 			g.DrawLine (drawPen, X_Start + (18 * X_Space), Y_Start + (13 * Y_Step), X_Start + (23 * X_Space), Y_Start + (13 * Y_Step));
@@ -627,7 +625,7 @@ namespace RaltaLia.Instruments.BraleTra
 			g.DrawString (TextLabelyUnits, headerFont, drawBrush, X_BaseTxt + (20 * X_Step), Y_BaseTxt + (5 * Y_Space));
 
 			//print data
-			for (int i = 1; i <= nbr_vert_div; i++)
+			for (int i = 1; i <= 10; i++)
 			{
 				g.DrawString (i.ToString () + " f", drawFont, drawBrush, X_BaseTxt, Y_BaseTxt + ((i + 5) * Y_Space));
 				// A missing grid row, such as when fewer than 40 harmonics are configured, throws.
@@ -645,14 +643,14 @@ namespace RaltaLia.Instruments.BraleTra
 			// row 6.
 			for (int i = 11; i <= 20; i++)
 			{
-				g.DrawString (i.ToString () + " f", drawFont, drawBrush, X_BaseTxt + (6 * X_Step), Y_BaseTxt + ((i - nbr_vert_div + 5) * Y_Space));
+				g.DrawString (i.ToString () + " f", drawFont, drawBrush, X_BaseTxt + (6 * X_Step), Y_BaseTxt + ((i - 10 + 5) * Y_Space));
 				try
 				{
-					g.DrawString (Convert.ToDouble (this.levelsPanel.DataGridViewLevels.Rows[i].Cells["harmonicsLevelsColumn"].Value).ToString (), drawFont, drawBrush, X_BaseTxt + (8 * X_Step), Y_BaseTxt + ((i - nbr_vert_div + 5) * Y_Space));
+					g.DrawString (Convert.ToDouble (this.levelsPanel.DataGridViewLevels.Rows[i].Cells["harmonicsLevelsColumn"].Value).ToString (), drawFont, drawBrush, X_BaseTxt + (8 * X_Step), Y_BaseTxt + ((i - 10 + 5) * Y_Space));
 				}
 				catch (Exception)
 				{
-					g.DrawString ("", drawFont, drawBrush, X_BaseTxt + (8 * X_Step), Y_BaseTxt + ((i - nbr_vert_div + 5) * Y_Space));
+					g.DrawString ("", drawFont, drawBrush, X_BaseTxt + (8 * X_Step), Y_BaseTxt + ((i - 10 + 5) * Y_Space));
 				}
 			}
 			// The same mapping is applied to the third block: 21 gives row 6 and 30 gives row 15.
@@ -700,8 +698,6 @@ namespace RaltaLia.Instruments.BraleTra
 			IFactory f = m.AcqFactory;
 			IEmsDaiController daiController = (IEmsDaiController)f.GetMultiInstanceOf (typeof (IEmsDaiController),
 				module9063Index);
-			BraleTraSettings s = (BraleTraSettings)m.Settings;
-			BraleTraSettings.Input input = (BraleTraSettings.Input)s[BraleTraSettings.Setting.Input].Value;
 
 			for (int i = 0; i < histogram.GetBarQty (); i++)
 			{
@@ -1941,7 +1937,6 @@ namespace RaltaLia.Instruments.BraleTra
 		/// <param name="e"></param>
 		private void OnColorSettingChanged (object sender, EventArgs e)
 		{
-			BraleTraModule m = BraleTra.GetApp ().Module;
 			switch (((LVSetting)sender).Id)
 			{
 				// The background colour applies to the graph, every border panel, the form and

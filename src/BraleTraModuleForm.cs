@@ -1147,8 +1147,6 @@ namespace RaltaLia.Instruments.BraleTra
 
         protected override void OnMenuItemDraw(object sender, System.EventArgs e)
         {
-            string id = ((LVModuleMenuDrawEventArgs)e).Id;
-
             // Call base implementation
             base.OnMenuItemDraw(sender, e);
         }
@@ -1284,7 +1282,6 @@ namespace RaltaLia.Instruments.BraleTra
         /// <param name="id"></param>
         private void ProcessCommand(string id)
         {
-            LVModule m = LVApp.GetApp().Module;
             BraleTraSettings s = (BraleTraSettings)LVApp.GetApp().Module.Settings;
 
             switch (id)
@@ -1458,9 +1455,6 @@ namespace RaltaLia.Instruments.BraleTra
         /// <param name="e"></param>
         private void OnTick(object sender, EventArgs e)
         {
-            LVModule m = LVApp.GetApp().Module;
-            BraleTraSettings s = (BraleTraSettings)LVApp.GetApp().Module.Settings;
-
             this.AskData();
         }
 
@@ -1927,7 +1921,6 @@ namespace RaltaLia.Instruments.BraleTra
         {
             string strDescription = Strings.LKEY_1;
 
-            StringFormat oStringFormat = new StringFormat();
             RectangleF measureArea;
             Font oFontBold = new Font("Arial",12, FontStyle.Bold);
             SolidBrush oBrush = new SolidBrush(Color.Black);
@@ -1976,7 +1969,6 @@ namespace RaltaLia.Instruments.BraleTra
                     e.HasMorePages=true;
                 }
             }
-            oStringFormat.Dispose();
             oFontBold.Dispose();
             oBrush.Dispose();
             schoolNameFont.Dispose();

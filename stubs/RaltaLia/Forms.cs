@@ -39,16 +39,6 @@ namespace RaltaLia.Windows.Forms
         public string Id { get; private set; }
     }
 
-    public class LVModuleMenuDrawEventArgs : EventArgs
-    {
-        public LVModuleMenuDrawEventArgs(string id)
-        {
-            Id = id;
-        }
-
-        public string Id { get; private set; }
-    }
-
     /// <summary>Main menu whose item clicks reach the module form with the item's id.</summary>
     public class LVModuleMenu : MainMenu
     {
