@@ -72,19 +72,19 @@ namespace RaltaLia.Instruments.BraleTra
         /// Constructeur.
         /// </summary>
         /// <param name="uri">Chemin du serveur .Net Remoting</param>
-        /// <param name="HarmonicModule">Instance du module logique</param>
-        public BraleTra(BraleTraModule HarmonicModule, string uri, string ahMainWnd, int index) 
+        /// <param name="harmonicModule">Instance du module logique</param>
+        public BraleTra(BraleTraModule harmonicModule, string uri, string ahMainWnd, int index) 
             : base((IFactory)Activator.GetObject(typeof(IFactory), uri), ahMainWnd)
         {
             //Initialise le remoting de l'instrument pour conserver ses dépendances
             //envers "LVDacEmsAcq" en dehors du remoting et libérer la mémoire intelligemment
             //lorsque l'application quitte.
             InitRemoteService(typeof(BraleTra), typeof(BraleTraFactory),
-                HarmonicModule.ClientPort);
+                harmonicModule.ClientPort);
 
             instance = index;
-            mMainForm = HarmonicModule.ModuleForm;
-            module = HarmonicModule;
+            mMainForm = harmonicModule.ModuleForm;
+            module = harmonicModule;
 
             //Construit la liste des settings pour conserver la langue
             HarmonicType = this.GetType();
@@ -208,10 +208,9 @@ namespace RaltaLia.Instruments.BraleTra
         {
             if (SavingState != null)
             {
-                BraleTraModule
-                BraleTraModule = BraleTra.GetApp().Module;
+                BraleTraModule harmonicModule = BraleTra.GetApp().Module;
                 LVDacEms.LVEmsCommon.BraleTraEmsSerializable settings = new LVDacEms.LVEmsCommon.BraleTraEmsSerializable();
-                BraleTraModule.GetSettings(ref settings);
+                harmonicModule.GetSettings(ref settings);
                 SavingState(new LVSavedStateEventArgs(settings,settings.GetType()));
             }
         }

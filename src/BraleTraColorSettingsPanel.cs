@@ -130,8 +130,7 @@ namespace RaltaLia.Instruments.BraleTra
         #region Events Control
         private void OnVisibleChanged(object sender, EventArgs e)
         {
-            BraleTraModule
-                module = BraleTra.GetApp().Module;
+            BraleTraModule module = BraleTra.GetApp().Module;
             if (module == null)
                 return;
             if (module.ModuleForm == null)

@@ -84,7 +84,7 @@ namespace RaltaLia.Instruments.BraleTra
 		{
             if (this.mInstrumentMainForm.InvokeRequired)
             {
-                object[] param = { data }; ;
+                object[] param = { data };
                 this.mInstrumentMainForm.Invoke(new GetTableDataThreadSafe(GetTableData), param);
                 data = (ArrayList)param[0];
                 return;
@@ -102,9 +102,9 @@ namespace RaltaLia.Instruments.BraleTra
             {
                 return (IEmsSerializable)mInstrumentMainForm.Invoke(new GetSettingsThreadSafe(GetSettings));
             }
-			BraleTraModule BraleTraModule = BraleTra.GetApp().Module;
+			BraleTraModule module = BraleTra.GetApp().Module;
             BraleTraEmsSerializable settings = new BraleTraEmsSerializable();
-			BraleTraModule.GetSettings(ref settings);
+			module.GetSettings(ref settings);
 			return settings;
 		}
 
@@ -119,8 +119,8 @@ namespace RaltaLia.Instruments.BraleTra
                 mInstrumentMainForm.Invoke(new SetSettingsThreadSafe(SetSettings), new object[] { harmonicDeserialize, daiVersion });
                 return;
             }
-			BraleTraModule BraleTraModule = BraleTra.GetApp().Module;
-			BraleTraModule.SetSettings((BraleTraEmsSerializable)harmonicDeserialize);
+			BraleTraModule module = BraleTra.GetApp().Module;
+			module.SetSettings((BraleTraEmsSerializable)harmonicDeserialize);
 		}
 
 		public override void AIChanged(int[] types)

@@ -1075,8 +1075,8 @@ namespace RaltaLia.Instruments.BraleTra
         /// </summary>
         protected override void Initialize()
         {
-            BraleTraModule acModule = (BraleTraModule)LVApp.GetApp().Module;
-            BraleTraSettings s = (BraleTraSettings)acModule.Settings;
+            BraleTraModule module = (BraleTraModule)LVApp.GetApp().Module;
+            BraleTraSettings s = (BraleTraSettings)module.Settings;
             Type resClass = typeof(Strings);
 
             // InitSettingsPanel must run before the language IDs and docking below, because they
@@ -1182,7 +1182,7 @@ namespace RaltaLia.Instruments.BraleTra
             BraleTraSettings s = (BraleTraSettings)m.Settings;
             int objectId = ((LVSetting)sender).Id;
             //
-            Int32 scaleI;
+            Int32 scaleType;
             Int32 input;
 
             switch (objectId)
@@ -1239,11 +1239,11 @@ namespace RaltaLia.Instruments.BraleTra
                     break;
 
                 case (int)BraleTraSettings.Setting.ScaleType:
-                    scaleI = (Int32)s[(int)BraleTraSettings.Setting.ScaleType].Value;
+                    scaleType = (Int32)s[(int)BraleTraSettings.Setting.ScaleType].Value;
                     // The scale type is compared against the ScaleTypeE.V value, not the ScaleTypeI
                     // value, so the two enums must share that numeric value. With the unit scale
                     // polling slows to 2 s; otherwise it returns to 100 ms.
-                    if (scaleI == (int)BraleTraSettings.ScaleTypeE.V)
+                    if (scaleType == (int)BraleTraSettings.ScaleTypeE.V)
                         this.timer.Interval = 2000;
                     else
                         this.timer.Interval = 100;
