@@ -851,7 +851,7 @@ namespace RaltaLia.Instruments.BraleTra
 		}
 
 		/// <summary>
-		/// gets the units, either % or V
+		/// gets the units, either %, V or A
 		/// </summary>
 		/// <returns></returns>
 		public string GetUnits ()

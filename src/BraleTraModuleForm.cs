@@ -100,7 +100,7 @@ namespace RaltaLia.Instruments.BraleTra
 
             this.timer = new Timer();
             // 100 ms is the continuous refresh period. OnSettingChanged raises it to 2000 ms for
-            // auto current scale.
+            // the V or A scale type.
             this.timer.Interval = 100;
             this.timer.Tick+=new EventHandler(this.OnTick);
         }
@@ -335,7 +335,7 @@ namespace RaltaLia.Instruments.BraleTra
             // that its cursor labels read the values just computed.
             this.harmonicGraphic.LevelsPanel = this.LevelsPanel;
             this.harmonicGraphic.UpdateData(data);
-            // The array reference is kept, not copied, and is reused when the square scale setting
+            // The array reference is kept, not copied, and is reused when the scale setting
             // changes.
             this.currentData=data;
         }
@@ -1070,8 +1070,7 @@ namespace RaltaLia.Instruments.BraleTra
         #region Event Handlers
 
         /// <summary>
-        /// This is called from the base constructor path and again from OnLoad, so it must be able
-        /// to run more than once.
+        /// Builds the panels once the form loads; the constructor runs only the base version.
         /// </summary>
         protected override void Initialize()
         {

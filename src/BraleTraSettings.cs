@@ -23,9 +23,8 @@ namespace RaltaLia.Instruments.BraleTra
         #region Constructor/Initialization
 
         /// <summary>
-        /// Registers the harmonic settings in the order of the Setting enum. The indexer and the
-        /// Reset methods find each entry by casting the enum value to an int, so an Add moved or
-        /// inserted here breaks those lookups.
+        /// Registers the harmonic settings, each under its Setting id. The indexer and the Reset
+        /// methods find each entry by that id.
         /// </summary>
         public BraleTraSettings()
         {
