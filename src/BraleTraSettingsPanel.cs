@@ -34,10 +34,10 @@ namespace RaltaLia.Instruments.BraleTra
         public BraleTraSettingsPanel()
         {
             InitializeComponent();
-            // Adds the panel's language provider to the global table. A second panel instance
-            // would call Hashtable.Add with the same key and throw.
             this.propertyGrid.ToolbarVisible = false;
 
+            // Adds the panel's language provider to the global table. A second panel instance
+            // would call Hashtable.Add with the same key and throw.
             LVLanguage.LanguagePropertyProviderHashtable.Add(this, this.languageProvider);
 
             SetLanguage(System.Threading.Thread.CurrentThread.CurrentUICulture.Name);
