@@ -1293,6 +1293,9 @@ namespace RaltaLia.Instruments.BraleTra
                     if (dlg.ShowDialog() == DialogResult.OK)
                     {
                         this.printDocument.Print();
+                        // Mono leaves the print dialog's status controller on the document, and a
+                        // preview then prints through it to the printer.
+                        this.printDocument.PrintController = new StandardPrintController();
                     }
 
                     break;

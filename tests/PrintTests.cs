@@ -8,7 +8,8 @@ using Xunit;
 namespace BraleTra.Tests
 {
     /// <summary>
-    /// Job 9: the printed pages, rendered through a preview controller (no printer here).
+    /// Job 9: the printed pages, rendered through a controller of the test's own, then File > Print
+    /// Preview and File > Print to the PDF printer that tests/run sets up.
     /// </summary>
     [Collection("Instrument")]
     public class PrintTests
@@ -89,16 +90,27 @@ namespace BraleTra.Tests
             Assert.True(landscape[0].Width > landscape[0].Height);
 
             f.Form.BeginInvoke(new MethodInvoker(delegate { f.Click("printPeviewMenuItem"); }));
-            System.Func<Form> preview = delegate
+            System.Func<Form> dialog = delegate
             {
                 foreach (Form form in Application.OpenForms)
-                    if (form is PrintPreviewDialog && form.Visible)
+                    if (form.Modal && form.Visible)
                         return form;
                 return null;
             };
-            f.WaitFor(delegate { return preview() != null; });
-            f.Form.BeginInvoke(new MethodInvoker(delegate { preview().Close(); }));
+            f.WaitFor(delegate { return dialog() != null; });
+            f.Form.BeginInvoke(new MethodInvoker(delegate { dialog().Close(); }));
             f.WaitFor(delegate { return InstrumentFixture.Field<PrintDocument>(f.Form, "printDocument").PrintController is StandardPrintController; });
+
+            // File > Print > OK leaves no controller on the document that a later preview prints through.
+            PrintController previewed = f.Ui(delegate { return InstrumentFixture.Field<PrintDocument>(f.Form, "printDocument").PrintController; });
+            f.Form.BeginInvoke(new MethodInvoker(delegate { f.Click("printMenuItem"); }));
+            f.WaitFor(delegate { return dialog() != null; });
+            f.Form.BeginInvoke(new MethodInvoker(delegate { dialog().AcceptButton.PerformClick(); }));
+            f.WaitFor(delegate
+            {
+                PrintController controller = InstrumentFixture.Field<PrintDocument>(f.Form, "printDocument").PrintController;
+                return controller != previewed && controller is StandardPrintController;
+            });
         }
     }
 
